@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class triggerRespawn : MonoBehaviour
+{
+
+	void OnTriggerEnter(Collider other)
+    {
+
+        // Matched by object name. carPlayer gets PlayerCar, the five AI names get IA_Car, and any
+        // other collider is ignored.
+        switch (other.name)
+        {
+            case "carPlayer":
+                other.gameObject.GetComponent<PlayerCar>().respawn();
+                break;
+            case "AI (1)":
+                other.gameObject.GetComponent<IA_Car>().respawn();
+                break;
+            case "AI (2)":
+                other.gameObject.GetComponent<IA_Car>().respawn();
+                break;
+            case "AI (3)":
+                other.gameObject.GetComponent<IA_Car>().respawn();
+                break;
+            case "AI (4)":
+                other.gameObject.GetComponent<IA_Car>().respawn();
+                break;
+            case "AI (5)":
+                other.gameObject.GetComponent<IA_Car>().respawn();
+                break;
+        }
+
+    }
+
+}
