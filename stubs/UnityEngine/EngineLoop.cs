@@ -24,6 +24,7 @@ namespace UnityEngine
         // Forgets every object, scene, invoke, input state and clock.
         public static void Reset()
         {
+            foreach (GameObject go in objects) go.destroyedSelf = true;
             objects.Clear();
             behaviours.Clear();
             invokes.Clear();
