@@ -217,4 +217,10 @@ public static class Kit
         car.machineGun = w.machineGun; car.explosion = w.explosion; car.sparcks = w.sparcks;
         return car;
     }
+
+    // Sets a field the way a scene file does, private [SerializeField] fields included.
+    public static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
 }
