@@ -11,8 +11,6 @@ using Xunit;
 /// <summary>Jobs 30-33: rewarded videos, the reward scenes, the ad start-up and Unity Ads.</summary>
 public class AdsTests : GameTest
 {
-    public AdsTests() { GlobalDefaults.Restore(); }
-
     static menuSelect Menu { get { return Get<menuSelect>("System"); } }
 
     static string[] Saved(string prefsFile) { return File.ReadAllLines(prefsFile); }

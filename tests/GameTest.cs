@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Reflection;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -19,7 +21,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         PlayerPrefs.FilePath = prefsFile;
-        typeof(globalVariables).TypeInitializer.Invoke(null, null);
+        GlobalDefaults.Restore();
         RewardBasedVideoAd.ResetInstance();
         Advertisement.NextResult = ShowResult.Finished;
         UnityEngine.Random.InitState(1);
@@ -48,4 +50,25 @@ public abstract class GameTest : IDisposable
     protected static T Get<T>(string name) where T : class { return Obj(name).GetComponent<T>(); }
 
     protected static string[] Scenes() { return UnityEngine.SceneManagement.SceneManager.LoadedSceneNames.ToArray(); }
+}
+
+/// <summary>
+/// globalVariables' first values, taken when the test assembly loads: each test starts from them.
+/// </summary>
+static class GlobalDefaults
+{
+    static (FieldInfo field, object value)[] values;
+
+    static object Copy(object value) { return value is Array array ? array.Clone() : value; }
+
+    [ModuleInitializer]
+    internal static void Take()
+    {
+        values = typeof(globalVariables).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (f, Copy(f.GetValue(null)))).ToArray();
+    }
+
+    public static void Restore()
+    {
+        foreach (var (field, value) in values) field.SetValue(null, Copy(value));
+    }
 }

@@ -13,8 +13,6 @@ public class MenuTests : GameTest
 {
     static readonly Color Green = new Color(0, 1, 0, 1), White = new Color(1, 1, 1, 1);
 
-    public MenuTests() { GlobalDefaults.Restore(); }
-
     static menuSelect Menu { get { return Get<menuSelect>("System"); } }
 
     // The active object of that name (several panels have a "back").
@@ -413,27 +411,5 @@ public class MenuTests : GameTest
         Get<loadSaveGame>("loadSaveSystem").saveVideoRewards();
         Assert.Contains("float nitro 50", File.ReadAllLines(prefsFile));
         Assert.Contains("int records3 8", File.ReadAllLines(prefsFile));
-    }
-}
-
-/// <summary>
-/// globalVariables' first values, taken when the test assembly loads: on .NET 10 invoking the
-/// type initializer again (GameTest) does not reset the fields.
-/// </summary>
-static class GlobalDefaults
-{
-    static (FieldInfo field, object value)[] values;
-
-    static object Copy(object value) { return value is Array array ? array.Clone() : value; }
-
-    [ModuleInitializer]
-    internal static void Take()
-    {
-        values = typeof(globalVariables).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (f, Copy(f.GetValue(null)))).ToArray();
-    }
-
-    public static void Restore()
-    {
-        foreach (var (field, value) in values) field.SetValue(null, Copy(value));
     }
 }
