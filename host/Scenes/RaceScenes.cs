@@ -141,7 +141,7 @@ public static class RaceScenes
         GameObject pickItemParts = Kit.Prefab("pickItemParts");
         for (int i = 0; i < 5; i++)
         {
-            GameObject item = OnLoop(loop, P * (0.1f + 0.2f * i), "questItem", new Vector3(1.5f, 1.5f, 1.5f));
+            GameObject item = OnLoop(loop, P * (0.1f + 0.2f * i), "questItem", new Vector3(6, 1.5f, 1.5f));
             item.transform.SetParent(quest);
             item.AddComponent<itemQuest>().pickItemParts = pickItemParts;
         }

@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Races (scenes 0c_0t): one test per job 10-15 and the scenery, played from the scene's start
+/// with the player's touches, buttons and the host's commands; then rule tests.
+/// </summary>
+public class RaceTests : GameTest
+{
+    const float Go = 6.9f; // menuInGame enables raceState after 2.9 s; its clock runs 3.9 s more.
+
+    static void Race(int mode, int cup = 1, int track = 1, int control = 0)
+    {
+        globalVariables.gameModeSelected = mode;
+        globalVariables.cupSelected = cup;
+        globalVariables.trackSelected = track;
+        globalVariables.controlMode = control;
+        Start("0" + cup + "_0" + track);
+    }
+
+    static PlayerCar Player { get { return Get<PlayerCar>("carPlayer"); } }
+    static IA_Car Rival(int n) { return Get<IA_Car>("AI (" + n + ")"); }
+    static raceState State { get { return Get<raceState>("System"); } }
+    static string Text(string name) { return Get<Text>(name).text; }
+    static int Count(string name) { return EngineLoop.Objects.Count(go => go.name == name && go.activeInHierarchy); }
+
+    static int Progress(int car) { return car == 0 ? Player.getNextWayP() : State.cars[car].GetComponent<IA_Car>().getNextWayP(); }
+
+    static float Life(Transform car) { return car.name == "carPlayer" ? car.GetComponent<PlayerCar>().getLife() : car.GetComponent<IA_Car>().getLife(); }
+
+    static T F<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+    }
+
+    static void SetF(object o, string name, object value)
+    {
+        o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+    }
+
+    static void Frame() { EngineLoop.Frame(Program.FrameTime); }
+
+    // Steers the player at its next checkpoint with the touch layout of PlayerCar.getControls (left
+    // fifth: left, rest of the left half: right; right half: bottom third gas, middle third gas and
+    // nitro or item), frame by frame, until done or the time is up.
+    static void Drive(float seconds, Func<bool> done = null, bool boost = false)
+    {
+        for (int i = 0; i < seconds * 60 && !(done != null && done()); i++)
+        {
+            Input.LiftTouches();
+            PlayerCar car = Player;
+            Vector3 target = car.checkPoints[car.getNextWayP() % car.checkPoints.Length].position;
+            target.y = car.transform.position.y;
+            Vector3 local = car.transform.InverseTransformPoint(target);
+            float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+            if (angle > 4) Input.HoldTouch(400, 360);
+            if (angle < -4) Input.HoldTouch(100, 360);
+            Input.HoldTouch(1000, boost ? 360 : 100);
+            Frame();
+        }
+        Input.LiftTouches();
+    }
+
+    static void Until(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++) Frame();
+    }
+
+    // Holds the given touches (or none) for that many seconds.
+    static void Hold(float seconds, params (float x, float y)[] touches)
+    {
+        Input.LiftTouches();
+        foreach (var t in touches) Input.HoldTouch(t.x, t.y);
+        Wait(seconds);
+        Input.LiftTouches();
+    }
+
+    [Fact]
+    public void Race_CountdownLapsPlacesMedalThenNextTrack()
+    {
+        Race(2);
+        List<string> countdown = new List<string>();
+        while (!Rival(5).running)
+        {
+            Frame();
+            string t = Text("countDownText");
+            if (t != "" && (countdown.Count == 0 || countdown[countdown.Count - 1] != t)) countdown.Add(t);
+        }
+        Assert.Equal(new[] { "3", "2", "1" }, countdown.Skip(countdown.Count - 3));
+        Assert.True(Player.running && Enumerable.Range(1, 5).All(n => Rival(n).running));
+        Assert.False(Get<Text>("countDownText").enabled);
+
+        // Drive the five laps; note the lap texts and the order in which the cars stop running.
+        HashSet<string> laps = new HashSet<string>();
+        List<int> stopped = new List<int>();
+        Transform[] cars = State.cars;
+        Drive(120, () =>
+        {
+            laps.Add(Text("raceInfoText"));
+            for (int i = 0; i < 6; i++)
+            {
+                bool running = i == 0 ? Player.running : cars[i].GetComponent<IA_Car>().running;
+                if (!running && !stopped.Contains(i)) stopped.Add(i);
+            }
+            return !Player.running;
+        });
+        Assert.Equal(Enumerable.Range(1, 5).Select(n => "lap " + n + "/5\n"), laps.OrderBy(s => s));
+        Assert.StartsWith("FINISH", Text("countDownText"));
+        int[] order = F<int[]>(State, "finalClasification");
+        Assert.Equal(stopped, order.Take(stopped.Count));
+        Assert.True(Progress(order[0]) >= 5 * State.checkPointsLenght);
+        int place = Array.IndexOf(order, 0) + 1;
+        Assert.InRange(place, 1, 6);
+
+        // Three seconds later: fireworks and the medal of that place; three more: the panel.
+        Wait(3.1f);
+        Assert.True(Count("winPartic(Clone)") > 0); // one per car behind: checkLap runs once for each
+        medal3dSprite medal = Get<medal3dSprite>("medalSprite(Clone)");
+        Texture2D[] textures = { null, medal.goldTexture, medal.silverTexture, medal.bronzeTexture };
+        Assert.Same(textures[place], medal.GetComponent<Renderer>().material.GetTexture("_MainTex"));
+        Assert.Equal(4 - place, globalVariables.medals[1, 0, 0]);
+        Assert.Equal(place == 1, Text("countDownText").EndsWith("new car avaliable"));
+        Assert.False(Obj("panel_Retry_Next").activeSelf);
+        Wait(3.1f);
+        Assert.True(Obj("next").activeInHierarchy && Obj("retry").activeInHierarchy && Obj("exit").activeInHierarchy);
+        Play("click next\nwait 0.1");
+        Assert.Equal(2, globalVariables.trackSelected);
+        Assert.Equal(new[] { "01_02" }, Scenes());
+    }
+
+    [Fact]
+    public void TimeAttack_RecordClockTimeOverAndExit()
+    {
+        globalVariables.timeAttackRecords[1] = 12345;
+        Race(1, 1, 2);
+        Wait(Go);
+        Assert.True(Enumerable.Range(1, 5).All(n => !Obj("AI (" + n + ")").activeSelf));
+        Assert.StartsWith("2:03.45\nlap 1/5", Text("raceInfoText"));
+        Assert.Equal("19", Text("countDownText"));
+        Drive(2);
+        int passed = Player.getNextWayP();
+        Assert.True(passed > 0);
+        Assert.Equal(20 - 2.1f + 10 * passed, F<float>(State, "timeAttackCountDown"), 1);
+
+        // Left alone, the clock runs out: TIME OVER, the car blows up, the panel opens without next.
+        Until(() => !Player.gameObject.activeSelf, 90);
+        Assert.Equal("TIME OVER", Text("countDownText"));
+        Assert.False(Player.gameObject.activeSelf);
+        Assert.True(Count("explosion(Clone)") > 0);
+        Wait(3.1f);
+        Assert.True(Obj("panel_Retry_Next").activeSelf);
+        Assert.False(Obj("next").activeSelf);
+        Assert.Equal(12345, globalVariables.timeAttackRecords[1]);
+
+        // Exit shows the interstitial, whose close returns to the track list.
+        Play("click exit\nwait 0.1");
+        Assert.True(globalVariables.exitingFromTrack);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void FreeWalk_QuestItemsClearTheTrack()
+    {
+        Race(9, 2, 3);
+        Wait(Go);
+        Assert.True(Enumerable.Range(1, 5).All(n => !Obj("AI (" + n + ")").activeSelf));
+        Assert.Equal(0, Count("coin"));
+        Assert.Equal("remaining: 5", Text("raceInfoText"));
+        SetF(Player, "life", 50f);
+        Drive(8, () => Text("raceInfoText") == "remaining: 4");
+        Assert.Equal(100f, Player.getLife());
+        Assert.Equal(1, Count("pickItemParts(Clone)"));
+        Drive(60, () => Text("countDownText") == "CLEARED");
+        Assert.Equal("CLEARED", Text("countDownText"));
+        Assert.False(Player.running);
+        Assert.Equal(1, globalVariables.questCompleted[6]);
+        Wait(3.1f);
+        Assert.True(Obj("next").activeInHierarchy);
+        Play("click next\nwait 0.1");
+        Assert.Equal(new[] { "02_04" }, Scenes());
+    }
+
+    [Fact]
+    public void Battle_CoinsGiveItemsThatPlayerAndRivalsUse()
+    {
+        Race(3);
+        Wait(Go);
+        GameObject button = Obj("itemButton");
+        Assert.False(Obj("nitroPanel").activeSelf || Obj("nitroButton").activeSelf || button.activeSelf);
+        Assert.Equal("Canvas", button.transform.parent.name);
+
+        // Rivals pick items from the coins and spend them; the player picks one too.
+        int[] held = new int[6];
+        bool rivalUsed = false;
+        Drive(60, () =>
+        {
+            for (int n = 1; n <= 5; n++)
+            {
+                int item = F<int>(Rival(n), "itemType");
+                rivalUsed |= held[n] > 0 && item == 0;
+                held[n] = item;
+            }
+            return rivalUsed && Player.GetPlayerItem() > 0;
+        });
+        Assert.True(rivalUsed);
+        int mine = Player.GetPlayerItem();
+        Assert.InRange(mine, 1, 8);
+        Frame();
+        Assert.True(button.activeSelf);
+        Assert.Same(State.itemSprites[mine - 1], button.GetComponent<Image>().sprite);
+
+        // The middle of the right half uses it; the button goes.
+        Hold(0.1f, (1000, 360));
+        Assert.Equal(0, Player.GetPlayerItem());
+        Assert.False(button.activeSelf);
+    }
+
+    // A battle scene whose start is held back: the cars stay on the grid, the player takes input.
+    static void HeldGrid()
+    {
+        Race(3);
+        SetF(Get<menuInGame>("System"), "automaticGoTimer", 1000f);
+        Wait(0.5f);
+        Player.running = true;
+    }
+
+    static GameObject Drop(GameObject prefab, Vector3 at, Quaternion rotation = default)
+    {
+        return UnityEngine.Object.Instantiate(prefab, at, rotation);
+    }
+
+    [Fact]
+    public void Battle_EachOfTheEightItems()
+    {
+        HeldGrid();
+        PlayerCar p = Player;
+        string[] spawned = { "glue(Clone)", "mine(Clone)", "misil(Clone)", null, "oil(Clone)", "shield(Clone)", "machineGun(Clone)", null };
+        for (int item = 1; item <= 8; item++)
+        {
+            SetF(p, "life", 40f);
+            SetF(p, "itemType", item);
+            Hold(1 / 60f, (1000, 360));
+            Assert.Equal(0, p.GetPlayerItem());
+            if (spawned[item - 1] != null) Assert.NotNull(Obj(spawned[item - 1]));
+            Assert.Equal(item == 8 ? 100f : 40f, p.getLife());
+        }
+        Assert.Equal(p.transform, Obj("shield(Clone)").transform.parent);
+        Assert.Equal(p.transform, Obj("machineGun(Clone)").transform.parent);
+        Assert.Equal(9f, F<float>(p, "shieldTime"), 0);
+        Assert.InRange(F<float>(p, "turboTime"), 2.9f, 3f);
+        Assert.Equal(0f, Obj("glue(Clone)").transform.position.y, 2);
+    }
+
+    [Fact]
+    public void Weapons_ArmingAndShieldGuards()
+    {
+        HeldGrid();
+        PlayerCar p = Player;
+        Vector3 aside = new Vector3(0, 0, -40);
+        SetF(Rival(3), "shieldTime", 30f);
+
+        // Mines: one dropped on a car never fires; armed ones blow up the first car, shield or not.
+        GameObject under = Drop(p.mine, Rival(4).transform.position);
+        GameObject armed = Drop(p.mine, aside), shielded = Drop(p.mine, aside + Vector3.right * 5);
+        Wait(1);
+        armed.transform.position = Rival(5).transform.position;
+        shielded.transform.position = Rival(3).transform.position;
+        Wait(0.1f);
+        Assert.True(under && !armed && !shielded);
+        Assert.Equal(new[] { 100f, 100f, 88f }, new[] { 3, 4, 5 }.Select(n => Rival(n).getLife()));
+
+        // Glue and oil act only once armed (0.8 s): glue while a car stays in it, oil as one enters.
+        GameObject glue = Drop(p.glue, Rival(4).transform.position + Vector3.up);
+        Drop(p.oil, Rival(1).transform.position);
+        GameObject oil = Drop(p.oil, aside);
+        Frame();
+        SetF(Rival(4), "_velocity", Vector3.forward * 0.1f);
+        Frame();
+        Assert.True(F<Vector3>(Rival(4), "_velocity").z > 0.08f);
+        Wait(1);
+        glue.transform.position = oil.transform.position = Rival(4).transform.position;
+        Frame();
+        SetF(Rival(4), "_velocity", Vector3.forward * 0.1f);
+        Frame();
+        Assert.True(F<Vector3>(Rival(4), "_velocity").z < 0.06f);
+        Assert.Equal(new[] { 0f, 2f }, new[] { 1, 4 }.Select(n => (float)Math.Round(F<float>(Rival(n), "oilTime"))));
+        UnityEngine.Object.Destroy(glue);
+
+        // Machine guns fire after 3 s, 31 shots of 2 life (one each 9 frames), unless the car hit
+        // is shielded.
+        foreach (Component shooter in new Component[] { p, Rival(1) })
+        {
+            Transform t = shooter.transform;
+            Drop(p.machineGun, t.position + t.up * 0.4f + t.forward, t.rotation).transform.parent = t;
+        }
+        Wait(2.9f);
+        Assert.Equal(100f, Rival(2).getLife());
+        Wait(5);
+        Assert.Equal(100f - 31 * 2, Rival(2).getLife(), 1);
+        Assert.Equal(100f, Rival(3).getLife());
+        Assert.Null(Obj("machineGun(Clone)"));
+
+        // A shield bounces cars 1.2 to 3 away, then goes after 9 s.
+        float life = Rival(4).getLife();
+        Drop(p.shield, Rival(4).transform.position + Vector3.right * 2);
+        Frame();
+        Assert.Equal(life - 3, Rival(4).getLife());
+        Assert.Equal(100f, Rival(3).getLife());
+        Wait(9);
+        Assert.Null(Obj("shield(Clone)"));
+
+        // A missile follows the waypoints, then homes on a car ahead and blows it up within 1.1.
+        Vector3 bend = State.cars[0].GetComponent<PlayerCar>().checkPoints[4].position;
+        GameObject missile = Drop(p.misil, bend + Vector3.up, Quaternion.LookRotation(-Vector3.right));
+        int first = missile.GetComponent<IA_Misil>().nextWayPointNumber;
+        Wait(0.5f);
+        Assert.NotEqual(first, missile.GetComponent<IA_Misil>().nextWayPointNumber);
+        UnityEngine.Object.Destroy(missile);
+        float[] before = State.cars.Select(c => Life(c)).ToArray();
+        Drop(p.misil, p.transform.position + p.transform.forward * 2.1f, p.transform.rotation);
+        float t0 = Time.time;
+        Until(() => Obj("misil(Clone)") == null, 10);
+        Console.WriteLine("missile " + (Time.time - t0));
+        Assert.Null(Obj("misil(Clone)"));
+        Assert.Single(before.Zip(State.cars.Select(c => Life(c)), (x, y) => x - y).Where(d => d >= 12));
+    }
+}
