@@ -20,6 +20,10 @@ public class RaceTests : GameTest
         globalVariables.cupSelected = cup;
         globalVariables.trackSelected = track;
         globalVariables.controlMode = control;
+        // The base's re-run of the static initializer skips fields initialised to their default.
+        globalVariables.cameraModeSelected = globalVariables.carSelected = 0;
+        globalVariables.nitro = 0;
+        globalVariables.exitingFromTrack = false;
         Start("0" + cup + "_0" + track);
     }
 
@@ -48,13 +52,13 @@ public class RaceTests : GameTest
     // Steers the player at its next checkpoint with the touch layout of PlayerCar.getControls (left
     // fifth: left, rest of the left half: right; right half: bottom third gas, middle third gas and
     // nitro or item), frame by frame, until done or the time is up.
-    static void Drive(float seconds, Func<bool> done = null, bool boost = false)
+    static void Drive(float seconds, Func<bool> done = null, bool boost = false, Vector3? to = null)
     {
         for (int i = 0; i < seconds * 60 && !(done != null && done()); i++)
         {
             Input.LiftTouches();
             PlayerCar car = Player;
-            Vector3 target = car.checkPoints[car.getNextWayP() % car.checkPoints.Length].position;
+            Vector3 target = to ?? car.checkPoints[car.getNextWayP() % car.checkPoints.Length].position;
             target.y = car.transform.position.y;
             Vector3 local = car.transform.InverseTransformPoint(target);
             float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
@@ -328,5 +332,118 @@ public class RaceTests : GameTest
         Console.WriteLine("missile " + (Time.time - t0));
         Assert.Null(Obj("misil(Clone)"));
         Assert.Single(before.Zip(State.cars.Select(c => Life(c)), (x, y) => x - y).Where(d => d >= 12));
+    }
+
+    // The player's inputs in each control mode: steer -1/0/1, gas, nitro (touch, gamepad, tilt).
+    static void Controls(int mode, int steer, bool gas, bool nitro = false, bool brake = false)
+    {
+        Input.LiftTouches();
+        foreach (string b in new[] { "Gamepad_Button_0", "Gamepad_Button_1", "Gamepad_Button_2" }) Input.ReleaseButton(b);
+        if (mode == 1)
+        {
+            Input.SetAxis("Horizontal", steer);
+            if (gas) Input.HoldButton("Gamepad_Button_0");
+            if (nitro) Input.HoldButton("Gamepad_Button_2");
+            if (brake) Input.HoldButton("Gamepad_Button_1");
+            return;
+        }
+        if (mode == 0 && steer != 0) Input.HoldTouch(steer < 0 ? 100 : 400, 360);
+        Input.gyro.attitude = Quaternion.Euler(90 + 10 * steer, 0, 0);
+        if (gas || nitro) Input.HoldTouch(1000, nitro ? 360 : 100);
+    }
+
+    static float Heading() { return Player.transform.eulerAngles.y; }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void Driving_GasSteeringNitroInEachControlMode(int mode)
+    {
+        Race(1, 1, 1, mode);
+        Wait(Go);
+        // Nitro needs more than 3 and drains 6 a second.
+        globalVariables.nitro = 3;
+        Controls(mode, 0, true, true);
+        Wait(0.5f);
+        Assert.Equal(3, globalVariables.nitro);
+        Assert.False(F<float>(Player, "turboTime") > 0);
+        globalVariables.nitro = 50;
+        Wait(1);
+        Assert.Equal(44, globalVariables.nitro, 0);
+        Assert.True(F<float>(Player, "turboTime") > 0.1f);
+        Controls(mode, 0, false);
+        Wait(2);
+        Vector3 start = Player.transform.position;
+        Controls(mode, 1, true);
+        Wait(0.7f);
+        Assert.InRange(Heading(), 10, 120);
+        float right = Heading();
+        Controls(mode, -1, true);
+        Wait(1);
+        Assert.True((Heading() - right + 540) % 360 - 180 < -10);
+        Assert.True(Vector3.Distance(start, Player.transform.position) > 5);
+
+        if (mode == 1)
+        {
+            // B brakes, then backs up; C key and the camera button change the camera.
+            Controls(mode, 0, false, false, true);
+            Wait(3);
+            Assert.True(Vector3.Dot(F<Vector3>(Player, "_velocity"), Player.transform.forward) < 0);
+            Play("key C\nwait 0.1\npress Gamepad_Button_3\nwait 0.1");
+            Assert.Equal(2, globalVariables.cameraModeSelected);
+        }
+        Controls(mode, 0, false);
+    }
+
+    [Fact]
+    public void Driving_OffTrackWallsExplosionCameraAndPause()
+    {
+        Race(1);
+        Wait(Go);
+        // Off the track (the grass infield) life drains and the life bar shows.
+        Hold(0.5f, (100, 360), (1000, 100));
+        Hold(1, (1000, 100));
+        Assert.Equal("grass", HitBelow());
+        Assert.InRange(Player.getLife(), 98, 99.9f);
+        Assert.True(Get<Image>("lifeCount").enabled);
+
+        // The camera button cycles four modes; the hood view hides the body.
+        for (int m = 1; m <= 4; m++)
+        {
+            Play("click camera\nwait 0.1");
+            Assert.Equal(m % 4, globalVariables.cameraModeSelected);
+            Assert.Equal(m != 3, Obj("carrocerias").activeSelf);
+            float d = Vector3.Distance(Obj("CameraContainer").transform.position, Player.transform.position);
+            Assert.True(m % 4 < 2 ? d > 5 : d < 2);
+        }
+
+        // Pause freezes the clock (the car only coasts out) and shows the exit; a second press resumes.
+        Play("click pause\nwait 1");
+        Vector3 at = Player.transform.position;
+        string clock = Text("timeInfoText");
+        Play("touch 1000 100\nwait 1");
+        Assert.True(Vector3.Distance(at, Player.transform.position) < 0.5f && clock == Text("timeInfoText"));
+        Assert.True(Obj("panelPause").activeSelf && Obj("buttonExit").activeSelf && Time.timeScale == 0);
+        Play("click pause\nwait 0.5\nuntouch");
+        Assert.True(Time.timeScale == 1 && !Obj("buttonExit").activeSelf && clock != Text("timeInfoText"));
+
+        // Into the right wall: sparks and lost life until the car blows up; the panel follows.
+        Drive(5, () => Count("sparcks(Clone)") > 0, false, new Vector3(100, 0, 0));
+        Assert.True(Player.isHitted());
+        Drive(30, () => !Player.gameObject.activeSelf, false, new Vector3(100, 0, 0));
+        Assert.True(Player.getLife() < 0);
+        Assert.True(Count("explosion(Clone)") > 0);
+        Assert.True(Obj("wheelFR").GetComponent<Collider>().enabled);
+        Wait(3.1f);
+        Assert.True(Obj("panel_Retry_Next").activeSelf);
+        Play("click retry\nwait 0.1");
+        Assert.True(Get<PlayerCar>("carPlayer").getLife() == 100);
+    }
+
+    static string HitBelow()
+    {
+        Physics.Raycast(Player.transform.position + Vector3.up, -Vector3.up, out RaycastHit hit, 5, ~((1 << 2) | (1 << 10)));
+        return hit.collider == null ? null : hit.collider.name;
     }
 }
