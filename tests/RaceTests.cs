@@ -446,4 +446,77 @@ public class RaceTests : GameTest
         Physics.Raycast(Player.transform.position + Vector3.up, -Vector3.up, out RaycastHit hit, 5, ~((1 << 2) | (1 << 10)));
         return hit.collider == null ? null : hit.collider.name;
     }
+
+    [Fact]
+    public void TrackItems_CoinTurboJumpBushAndRespawn()
+    {
+        Race(1);
+        Wait(Go);
+        List<GameObject> coins = EngineLoop.Objects.Where(go => go.name == "coin").ToList();
+        int bushes = Count("bush");
+        float nitro = 0, turbo = 0, high = 0, hiddenAt = -1, backAt = -1;
+        GameObject taken = null;
+        Drive(30, () =>
+        {
+            if (globalVariables.nitro > nitro && taken == null)
+            {
+                taken = coins.First(c => c.transform.position.y < -900);
+                hiddenAt = Time.time;
+            }
+            if (taken != null && backAt < 0 && taken.transform.position.y > 0) backAt = Time.time;
+            nitro = Math.Max(nitro, globalVariables.nitro);
+            turbo = Math.Max(turbo, F<float>(Player, "turboTime"));
+            high = Math.Max(high, Player.transform.position.y);
+            return Player.getNextWayP() >= Player.checkPoints.Length;
+        });
+        Assert.Equal(10f * (nitro > 10 ? 2 : 1), nitro, 0);
+        Assert.Equal(4, backAt - hiddenAt, 1);
+        Assert.InRange(turbo, 2.9f, 3f);
+        Assert.True(high > 0.45f); // the body is pulled back onto its wheels: a hop
+        Assert.Equal(bushes - 2, Count("bush"));
+        Assert.Equal(2, Count("hojas(Clone)"));
+
+        // Straight on off the far end: the respawn trigger puts the car back on the last checkpoint.
+        float life = Player.getLife();
+        Drive(10, () => Player.getLife() < life - 14, false, new Vector3(Player.transform.position.x, 0, 1000));
+        Assert.Equal(life - 15, Player.getLife(), 0);
+        int n = Player.checkPoints.Length;
+        Transform last = Player.checkPoints[(Player.getNextWayP() + n - 1) % n];
+        Assert.True(Vector3.Distance(last.position + Vector3.up, Player.transform.position) < 0.5f);
+        Assert.Equal(last.eulerAngles.y, Heading(), 0);
+    }
+
+    [Fact]
+    public void Scenery_WindmillZeppelinRobotSoldierAndMedal()
+    {
+        Race(2);
+        Transform robot = Obj("Roboto").transform, soldier = Obj("toySoldier").transform;
+        bool moved = false;
+        Until(() => (moved |= Obj("armR").transform.rotation.eulerAngles != robot.eulerAngles || Obj("body").transform.eulerAngles != robot.eulerAngles) && Time.time > Go, 20);
+        Assert.True(moved);
+        Assert.Equal(30 * Time.time % 360, Obj("windmill").transform.eulerAngles.z, 0);
+        Transform zeppelin = Obj("zeppelin").transform;
+        Assert.Equal(10 * Time.time % 360, zeppelin.eulerAngles.y, 0);
+        Assert.True(zeppelin.position.magnitude > 40 && zeppelin.position.y == 40);
+
+        // The pack runs over the soldier: it lies flat while touched and stands 3 s after.
+        Until(() => soldier.eulerAngles.x == 90, 20);
+        Assert.Equal(90, soldier.eulerAngles.x);
+        Assert.Equal(soldier.position.y - 0.6f, soldier.GetChild(0).position.y, 3);
+        float flat = Time.time;
+        Until(() => soldier.eulerAngles.x == 0, 20);
+        Assert.True(Time.time - flat >= 3);
+        Assert.Equal(soldier.position, soldier.GetChild(0).position);
+
+        // The medal grows over 2 s, 1.6 in front of the camera, with its texture.
+        medal3dSprite medal = Drop(State.medalSprite, Vector3.zero).GetComponent<medal3dSprite>();
+        medal.setMedal(2);
+        Wait(1);
+        Assert.Same(medal.silverTexture, medal.GetComponent<Renderer>().material.GetTexture("_MainTex"));
+        Assert.Equal(0.25f, medal.transform.localScale.x, 1);
+        Wait(1.1f);
+        Assert.Equal(0.5f, medal.transform.localScale.x, 1);
+        Transform cam = Obj("CameraContainer").transform;
+        Assert.Equal(cam.position + cam.GetChild(0).forward * 1.6f, medal.transform.position);
+    }
 }

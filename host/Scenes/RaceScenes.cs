@@ -132,11 +132,11 @@ public static class RaceScenes
             }
         }
         float back = l + Mathf.PI * r;
-        OnLoop(loop, back + 0.2f * l, "turbo", new Vector3(5, 0.5f, 3)).AddComponent<triggerTurbo>();
-        OnLoop(loop, back + 0.7f * l, "jump", new Vector3(5, 0.6f, 2)).AddComponent<triggerJump_race>();
+        OnLoop(loop, back + 0.2f * l, "turbo", new Vector3(10, 0.5f, 3)).AddComponent<triggerTurbo>();
+        OnLoop(loop, back + 0.7f * l, "jump", new Vector3(10, 0.6f, 2)).AddComponent<triggerJump_race>();
         GameObject hojas = Kit.Prefab("hojas");
-        foreach (float f in new[] { 0.3f, 0.85f })
-            OnLoop(loop, P * f, "bush", new Vector3(1.5f, 1.5f, 1.5f)).AddComponent<arbustoInteraccion>().hojas = hojas;
+        foreach (float s in new[] { 0.5f * l, back + 0.5f * l })
+            OnLoop(loop, s, "bush", new Vector3(4, 1.5f, 1.5f)).AddComponent<arbustoInteraccion>().hojas = hojas;
         Transform quest = Kit.Obj("questItemsContainer").transform;
         GameObject pickItemParts = Kit.Prefab("pickItemParts");
         for (int i = 0; i < 5; i++)
