@@ -14,16 +14,23 @@ public class RaceTests : GameTest
 {
     const float Go = 6.9f; // menuInGame enables raceState after 2.9 s; its clock runs 3.9 s more.
 
+    // The base's re-run of globalVariables' static initializer leaves the fields as they were.
+    public RaceTests()
+    {
+        globalVariables.medals = new int[3, 8, 4];
+        globalVariables.timeAttackRecords = new int[32];
+        globalVariables.questCompleted = new int[32];
+        globalVariables.cameraModeSelected = globalVariables.carSelected = 0;
+        globalVariables.nitro = 0;
+        globalVariables.exitingFromTrack = false;
+    }
+
     static void Race(int mode, int cup = 1, int track = 1, int control = 0)
     {
         globalVariables.gameModeSelected = mode;
         globalVariables.cupSelected = cup;
         globalVariables.trackSelected = track;
         globalVariables.controlMode = control;
-        // The base's re-run of the static initializer skips fields initialised to their default.
-        globalVariables.cameraModeSelected = globalVariables.carSelected = 0;
-        globalVariables.nitro = 0;
-        globalVariables.exitingFromTrack = false;
         Start("0" + cup + "_0" + track);
     }
 
@@ -327,9 +334,7 @@ public class RaceTests : GameTest
         UnityEngine.Object.Destroy(missile);
         float[] before = State.cars.Select(c => Life(c)).ToArray();
         Drop(p.misil, p.transform.position + p.transform.forward * 2.1f, p.transform.rotation);
-        float t0 = Time.time;
         Until(() => Obj("misil(Clone)") == null, 10);
-        Console.WriteLine("missile " + (Time.time - t0));
         Assert.Null(Obj("misil(Clone)"));
         Assert.Single(before.Zip(State.cars.Select(c => Life(c)), (x, y) => x - y).Where(d => d >= 12));
     }
@@ -518,5 +523,99 @@ public class RaceTests : GameTest
         Assert.Equal(0.5f, medal.transform.localScale.x, 1);
         Transform cam = Obj("CameraContainer").transform;
         Assert.Equal(cam.position + cam.GetChild(0).forward * 1.6f, medal.transform.position);
+    }
+
+    // Rule tests.
+
+    [Theory]
+    [InlineData(2, 1, 0, 3, true)]
+    [InlineData(2, 2, 0, 2, false)]
+    [InlineData(2, 3, 0, 1, false)]
+    [InlineData(2, 4, 0, 0, false)]
+    [InlineData(2, 3, 2, 2, false)]
+    [InlineData(2, 1, 3, 3, false)]
+    [InlineData(3, 2, 1, 2, false)]
+    [InlineData(1, 6, 1, 3, false)]
+    public void Medals_ByPlaceRaisedOnlyGoldInTimeAttack(int mode, int place, int stored, int medal, bool newCar)
+    {
+        globalVariables.medals[mode - 1, 0, 0] = stored;
+        Race(mode);
+        Wait(0.5f);
+        List<int> order = new List<int> { 1, 2, 3, 4, 5 };
+        order.Insert(place - 1, 0);
+        SetF(State, "finalClasification", order.ToArray());
+        typeof(raceState).GetMethod("instanciarFuegosArtificiales", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(State, null);
+        Assert.Equal(medal, globalVariables.medals[mode - 1, 0, 0]);
+        Assert.Equal(newCar, Text("countDownText").Contains("new car avaliable"));
+        medal3dSprite sprite = Obj("medalSprite(Clone)")?.GetComponent<medal3dSprite>();
+        Texture2D[] textures = sprite == null ? null : new[] { sprite.goldTexture, sprite.silverTexture, sprite.bronzeTexture };
+        Assert.Equal(mode == 1 ? 1 : place, sprite == null ? 4 : Array.IndexOf(textures, sprite.GetComponent<Renderer>().material.GetTexture("_MainTex")) + 1);
+    }
+
+    [Fact]
+    public void Laps_FromWaypointProgressAndFirstPastTheLastLapEnds()
+    {
+        Race(2);
+        Wait(Go);
+        int n = State.checkPointsLenght;
+        foreach (int lap in new[] { 0, 1, 4 })
+        {
+            SetF(Player, "lap", lap);
+            Frame();
+            Assert.Equal("lap " + (lap + 1) + "/5\n", Text("raceInfoText"));
+        }
+        Assert.Equal("", Text("countDownText"));
+        SetF(Player, "lap", 5);
+        Frame();
+        Assert.Equal("lap 5/5\n", Text("raceInfoText"));
+        Assert.Equal("FINISH", Text("countDownText"));
+        Assert.False(Player.running);
+        SetF(Rival(3), "lap", 5);
+        Frame();
+        Assert.False(Rival(3).running);
+        Assert.Equal(new[] { 0, 3, -1 }, F<int[]>(State, "finalClasification").Take(3));
+    }
+
+    [Theory]
+    [InlineData(0, "", false)]
+    [InlineData(12345, "2:03.45", true)]
+    [InlineData(6005, "1:00.05", true)]
+    [InlineData(3, "0:00.03", false)]
+    public void TimeAttack_RecordKeptWhenBeatenAndShownAsMinutes(int stored, string shown, bool beaten)
+    {
+        globalVariables.timeAttackRecords[5] = stored;
+        Race(1, 2, 2);
+        Wait(0.1f);
+        Assert.Equal(shown, Text("raceInfoText"));
+        Wait(Go);
+        SetF(Player, "lap", 5);
+        Frame();
+        int time = (int)(State.getRaceTime() * 100);
+        Assert.StartsWith("FINISH\n0:00.", Text("countDownText"));
+        Assert.Equal(beaten || stored == 0 ? time : stored, globalVariables.timeAttackRecords[5]);
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(9)]
+    public void Coins_GiveNitroInModesOneTwoItemsInThree(int mode)
+    {
+        Race(mode);
+        SetF(Get<menuInGame>("System"), "automaticGoTimer", 1000f);
+        Wait(0.5f);
+        List<GameObject> coins = EngineLoop.Objects.Where(go => go.name == "coin").ToList();
+        Assert.Equal(mode == 9 ? 0 : 6, coins.Count);
+        if (mode == 9) return;
+        coins[0].transform.position = Player.transform.position;
+        coins[1].transform.position = Obj("AI (1)").transform.position;
+        Frame();
+        Assert.Equal(mode < 3 ? 10 : 0, globalVariables.nitro);
+        Assert.Equal(mode == 3 ? 1 : 0, Math.Sign(Player.GetPlayerItem()));
+        Assert.True(coins[0].transform.position.y < -900);
+        if (mode == 1) return;
+        Assert.Equal(mode < 3 ? 95f : 90f, F<float>(Rival(1), "nitro"));
+        Assert.Equal(mode == 3 ? 1 : 0, Math.Sign(F<int>(Rival(1), "itemType")));
     }
 }
