@@ -154,9 +154,9 @@ public static class RaceScenes
         robot.head = Kit.Obj("head", robot.body).transform;
         robot.armR = Kit.Obj("armR", robot.body).transform;
         robot.armL = Kit.Obj("armL", robot.body).transform;
-        GameObject soldier = OnLoop(loop, P * 0.45f, "toySoldier", new Vector3(1, 1.5f, 1), 1.5f);
-        soldier.transform.localScale = Vector3.one;
-        soldier.GetComponent<BoxCollider>().size = new Vector3(1, 1.5f, 1);
+        Vector3 spot = loop.At(P * 0.45f, out Vector3 heading);
+        GameObject soldier = Kit.Obj("toySoldier", null, spot + Vector3.Cross(Vector3.up, heading) * 1.5f + Vector3.up * 0.75f);
+        Kit.Trigger(soldier, new Vector3(1, 1.5f, 1));
         Kit.Obj("soldierModel", soldier.transform).AddComponent<Animator>();
         soldier.AddComponent<toySoldierIA>();
 
