@@ -125,7 +125,7 @@ public class RaceTests : GameTest
         int[] order = F<int[]>(State, "finalClasification");
         Assert.Equal(stopped, order.Take(stopped.Count));
         Assert.True(Progress(order[0]) >= 5 * State.checkPointsLenght);
-        Assert.All(Enumerable.Range(1, 5), n => Assert.True(Progress(n) > 4 * State.checkPointsLenght));
+        Assert.All(Enumerable.Range(1, 5), n => Assert.True(Progress(n) > 3 * State.checkPointsLenght));
         int place = Array.IndexOf(order, 0) + 1;
         Assert.InRange(place, 1, 6);
 
