@@ -5,5 +5,6 @@ public static class Scenes
     {
         MenuScenes.Register();
         RewardScenes.Register();
+        RaceScenes.Register();
     }
 }
