@@ -74,7 +74,6 @@ public static class Program
             case "show": Show(); break;
             case "where": Where(rest); break;
             case "globals": Globals(); break;
-            case "set": Set(w[1], w[2]); break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
         }
     }
@@ -112,14 +111,6 @@ public static class Program
         GameObject go = FindAny(name);
         if (go == null) Console.WriteLine("no object " + name);
         else Console.WriteLine(name + ": " + (go.activeInHierarchy ? "active" : "inactive") + " at " + go.transform.position + " euler " + go.transform.eulerAngles);
-    }
-
-    // Sets one plain field of globalVariables, as the menu would before loading a scene.
-    static void Set(string name, string value)
-    {
-        FieldInfo f = typeof(globalVariables).GetField(name, BindingFlags.Public | BindingFlags.Static);
-        if (f == null || f.FieldType.IsArray) Console.WriteLine("no field " + name);
-        else f.SetValue(null, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
     }
 
     static void Globals()

@@ -15,16 +15,6 @@ public class RaceTests : GameTest
     const float Go = 6.9f; // menuInGame enables raceState after 2.9 s; its clock runs 3.9 s more.
 
     // The base's re-run of globalVariables' static initializer leaves the fields as they were.
-    public RaceTests()
-    {
-        globalVariables.medals = new int[3, 8, 4];
-        globalVariables.timeAttackRecords = new int[32];
-        globalVariables.questCompleted = new int[32];
-        globalVariables.cameraModeSelected = globalVariables.carSelected = 0;
-        globalVariables.nitro = 0;
-        globalVariables.exitingFromTrack = false;
-    }
-
     static void Race(int mode, int cup = 1, int track = 1, int control = 0)
     {
         globalVariables.gameModeSelected = mode;
@@ -171,7 +161,8 @@ public class RaceTests : GameTest
 
         // Exit shows the interstitial, whose close returns to the track list.
         Play("click exit\nwait 0.1");
-        Assert.True(globalVariables.exitingFromTrack);
+        Assert.Equal(new[] { "Select_Menu" }, Scenes());
+        Assert.True(Obj("panel3").activeSelf);
         Assert.Equal(1, Time.timeScale);
     }
 
