@@ -774,7 +774,7 @@ public class miniGamesSystem : MonoBehaviour {
 			break;
 		case miniGamesEnum.shepherd:
 			if (miniGameScore > globalVariables.records [1]) {
-				// Shepherd, quest and crossCountry compare miniGameScore but store bowlHitCount.
+				// Shepherd compares miniGameScore but stores bowlHitCount.
 				globalVariables.records [1] = bowlHitCount;
 			}
 			break;
@@ -799,7 +799,7 @@ public class miniGamesSystem : MonoBehaviour {
 			}
 			break;
 		case miniGamesEnum.quest:
-			if (miniGameScore > globalVariables.records [6]) {
+			if (bowlHitCount > globalVariables.records [6]) {
 				globalVariables.records [6] = bowlHitCount;
 			}
 			break;
@@ -829,7 +829,7 @@ public class miniGamesSystem : MonoBehaviour {
 			}
 			break;
 		case miniGamesEnum.crossCountry:
-			if (miniGameScore > globalVariables.records [12]) {
+			if (bowlHitCount > globalVariables.records [12]) {
 				globalVariables.records [12] = bowlHitCount;
 			}
 			break;

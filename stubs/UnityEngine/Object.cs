@@ -213,6 +213,7 @@ namespace UnityEngine
             components.Add(c);
             EngineLoop.version++;
             if (c is MonoBehaviour mb) EngineLoop.behaviours.Add(mb);
+            if (c is Collider collider) Physics.Attached(collider);
         }
 
         public T GetComponent<T>() where T : class

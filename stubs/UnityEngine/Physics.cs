@@ -36,6 +36,8 @@ namespace UnityEngine
 
         internal abstract Bounds WorldBounds();
 
+        internal static bool Same(Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
+
         // The nearest hit of a sphere of this radius (0 for a ray) moving along a unit direction;
         // a shape that already holds the origin, or that the sphere overlaps at the start, is missed.
         internal abstract bool Cast(Vector3 origin, Vector3 direction, float radius, out float distance, out Vector3 point, out Vector3 normal);
@@ -55,12 +57,26 @@ namespace UnityEngine
             half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
         }
 
+        // The last bounds and the pose they were made for: most boxes do not move in a frame.
+        Vector3 boundsPosition, boundsScale, boundsCenter, boundsSize;
+        Quaternion boundsRotation;
+        Bounds bounds;
+        bool hasBounds;
+
         internal override Bounds WorldBounds()
         {
+            Transform t = transform;
+            Vector3 p = t.position, s = t.lossyScale;
+            Quaternion q = t.rotation;
+            if (hasBounds && Same(p, boundsPosition) && Same(s, boundsScale) && Same(center, boundsCenter) && Same(size, boundsSize)
+                && q.x == boundsRotation.x && q.y == boundsRotation.y && q.z == boundsRotation.z && q.w == boundsRotation.w) return bounds;
+            boundsPosition = p; boundsScale = s; boundsCenter = center; boundsSize = size; boundsRotation = q;
+            hasBounds = true;
             Frame(out Vector3 c, out Quaternion r, out Vector3 h);
             Vector3 ax = r * new Vector3(h.x, 0, 0), ay = r * new Vector3(0, h.y, 0), az = r * new Vector3(0, 0, h.z);
             Vector3 e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-            return new Bounds { min = c - e, max = c + e };
+            bounds = new Bounds { min = c - e, max = c + e };
+            return bounds;
         }
 
         // Exact against the faces; the box grown by the radius stands in for its rounded edges.
@@ -241,22 +257,28 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         static List<Collider> colliders = new List<Collider>();
+        // Every collider attached and not yet destroyed, in creation order (scenes hold far more
+        // objects than colliders).
+        static List<Collider> attached = new List<Collider>();
         static int collidersVersion = -1;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Reset()
         {
             colliders.Clear();
+            attached.Clear();
             collidersVersion = -1;
             touching.Clear();
         }
+
+        internal static void Attached(Collider c) { attached.Add(c); }
 
         // The colliders that count: enabled, on an active object of a loaded scene.
         static List<Collider> Active()
         {
             if (collidersVersion == EngineLoop.version) return colliders;
-            colliders = EngineLoop.Live().Where(go => go.activeInHierarchy)
-                .SelectMany(go => go.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyedSelf).ToList();
+            attached.RemoveAll(c => c.destroyed);
+            colliders = attached.Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
             collidersVersion = EngineLoop.version;
             return colliders;
         }
@@ -273,9 +295,19 @@ namespace UnityEngine
             if (dir == Vector3.zero) return false;
             float best = maxDistance;
             bool found = false;
+            // Broad phase: only colliders whose bounds meet the box swept by the sphere are tried.
+            bool bounded = !float.IsInfinity(maxDistance) && maxDistance < 1e6f;
+            Vector3 end = bounded ? origin + dir * maxDistance : origin;
+            Vector3 grow = Vector3.one * (radius + 1e-3f);
+            Bounds sweep = new Bounds
+            {
+                min = new Vector3(Math.Min(origin.x, end.x), Math.Min(origin.y, end.y), Math.Min(origin.z, end.z)) - grow,
+                max = new Vector3(Math.Max(origin.x, end.x), Math.Max(origin.y, end.y), Math.Max(origin.z, end.z)) + grow,
+            };
             foreach (Collider c in Active())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (bounded && !sweep.Intersects(c.WorldBounds())) continue;
                 if (!c.Cast(origin, dir, radius, out float d, out Vector3 p, out Vector3 n) || d > best) continue;
                 best = d;
                 found = true;
