@@ -68,7 +68,9 @@ public static class MiniGamesB
             Vector3.zero, Quaternion.identity, 34);
         infiniteTerrain terrain = Kit.Obj("terrain").AddComponent<infiniteTerrain>();
         terrain.player = game.player.transform;
-        terrain.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.6f, 0), new Keyframe(1, 1));
+        // Low ground stays flat; hills ease in (the stand-in's curve is linear between keys).
+        terrain.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.6f, 0), new Keyframe(0.7f, 0.04f), new Keyframe(0.8f, 0.16f),
+            new Keyframe(0.9f, 0.4f), new Keyframe(1, 1));
         terrain.colorUp = new Color(0.9f, 0.9f, 0.9f);
         terrain.colorDown = new Color(0.3f, 1, 0.1f);
         Mesh plane = PlaneMesh();
@@ -245,9 +247,9 @@ public static class MiniGamesB
         tron.item.AddComponent<tronItem>().pickItemParts = Kit.Prefab("pickItemParts");
         tron.itemsContainer = Kit.Obj("itemsContainer", tron.transform).transform;
         tron.itemsGenerationPoints = Kit.Obj("itemsGenerationPoints").transform;
-        for (int x = -2; x <= 2; x++)
-            for (int z = -2; z <= 2; z++)
-                Kit.Obj("point", tron.itemsGenerationPoints, new Vector3(x * 20, 0, z * 20));
+        for (int x = -3; x <= 3; x++)
+            for (int z = -3; z <= 3; z++)
+                Kit.Obj("point", tron.itemsGenerationPoints, new Vector3(x * 16, 0, z * 16));
         tron.gWalls1 = Kit.Obj("gWalls1", null, new Vector3(0, -3, 0)).transform;
         tron.gWalls2 = Kit.Obj("gWalls2", null, new Vector3(0, -3, 0)).transform;
         for (int s = -1; s <= 1; s += 2)
