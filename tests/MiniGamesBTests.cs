@@ -158,6 +158,8 @@ public class MiniGamesBTests : GameTest
         }
         Assert.Equal("40", Sys.countDownText.text);
         Drive(Ahead, 200, () => Ended);
+        // Time items (each 5 s and 5 nitro) kept it going well past 40 s.
+        Assert.True(globalVariables.nitro >= 15);
         Assert.Equal("0", Sys.countDownText.text);
         int meters = int.Parse(Info.Split(' ')[0]);
         Assert.True(meters > 1000);
@@ -245,5 +247,21 @@ public class MiniGamesBTests : GameTest
             Vector3 shift = new Vector3(before[i].x < -150 ? 400 : 0, 0, before[i].z > 150 ? -400 : 0);
             Assert.Equal(before[i] + shift, terrain.GetChild(i).position);
         }
+    }
+
+    [Fact]
+    public void TrainsVanish200BehindOr300Away()
+    {
+        Start("crossyRoad");
+        Wait(6.7f);
+        GameObject[] trains = EngineLoop.Objects.Where(o => o.name == "train").ToArray();
+        Car.position = new Vector3(0, 0.3f, 340);
+        Wait(0.1f);
+        Assert.False(trains[0]);
+        Assert.True(trains[1]);
+        Assert.InRange(Vector3.Distance(trains[1].transform.position, Car.position), 150, 250);
+        Car.position = new Vector3(0, 0.3f, -200);
+        Wait(0.1f);
+        Assert.False(trains[1]);
     }
 }
