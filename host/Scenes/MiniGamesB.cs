@@ -61,7 +61,8 @@ public static class MiniGamesB
         return new Mesh { vertices = vertices, triangles = triangles, uv = uv };
     }
 
-    // Endless Perlin terrain with a quest checkpoint; the car drops onto the hills from above them.
+    // Endless Perlin terrain (made in its Start) with a quest checkpoint; the car starts above the
+    // hills and lands during the countdown.
     static void BuildTerrain(bool crossCountry)
     {
         MiniGameKit.Game game = MiniGameKit.Common(crossCountry ? miniGamesSystem.miniGamesEnum.crossCountry : miniGamesSystem.miniGamesEnum.quest,
@@ -91,6 +92,8 @@ public static class MiniGamesB
         QuestGenerator quest = Kit.Obj("questGenerator").AddComponent<QuestGenerator>();
         quest.questMode2 = crossCountry;
         quest.player = game.player.transform;
+        // Quest's first checkpoint waits on the low ground ahead; cross country's is dropped onto
+        // the track by the game itself, being more than 120 away.
         quest.checkPoint = Kit.Obj("checkPoint", null, new Vector3(0, 0, crossCountry ? 150 : 45)).transform;
         Kit.Obj("marker", quest.checkPoint);
         Kit.Obj("flag", quest.checkPoint);
@@ -239,6 +242,8 @@ public static class MiniGamesB
         }
         tronTrails tron = Kit.Obj("tron").AddComponent<tronTrails>();
         tron.system = game.system.gameObject;
+        // A piece stands where the car was and looks back at the previous one: its box runs from
+        // its pivot along its forward, so the pieces join into a ring behind the car.
         GameObject cube = Kit.Box("trailCube", Vector3.zero, Vector3.one, Kit.Prefabs());
         cube.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0.5f);
         tron.cube = cube;
