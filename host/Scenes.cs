@@ -6,5 +6,6 @@ public static class Scenes
         MenuScenes.Register();
         RewardScenes.Register();
         RaceScenes.Register();
+        MiniGamesB.Register();
     }
 }
