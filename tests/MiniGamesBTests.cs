@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -11,17 +10,6 @@ using Xunit;
 /// </summary>
 public class MiniGamesBTests : GameTest
 {
-    // GameTest's reflective call of globalVariables' static constructor does not run it again on
-    // this runtime; a direct IL call does.
-    public MiniGamesBTests()
-    {
-        DynamicMethod reset = new DynamicMethod("reset", null, Type.EmptyTypes, typeof(globalVariables).Module, true);
-        ILGenerator il = reset.GetILGenerator();
-        il.Emit(OpCodes.Call, typeof(globalVariables).TypeInitializer);
-        il.Emit(OpCodes.Ret);
-        ((Action)reset.CreateDelegate(typeof(Action)))();
-    }
-
     static Transform Car { get { return Obj("carPlayer").transform; } }
     static miniGamesSystem Sys { get { return Get<miniGamesSystem>("System"); } }
     static string Info { get { return Sys.timeInfoText.text; } }
