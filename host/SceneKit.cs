@@ -148,8 +148,9 @@ public static class Kit
     static readonly string[] WheelNames = { "FR", "FL", "BR", "BL" };
     static readonly Vector3[] Corners = { new Vector3(0.6f, 0, 0.9f), new Vector3(-0.6f, 0, 0.9f), new Vector3(0.6f, 0, -0.9f), new Vector3(-0.6f, 0, -0.9f) };
 
-    // The root rests on the ground at groundY: its wheel axes are 0.5 above it, and the wheels'
-    // sphere casts (radius 0.35, 1 long) reach the ground.
+    // The root rests on the ground at groundY: its wheel axes are 0.8 above it, and the wheels'
+    // sphere casts (radius 0.35, 1 long) reach the ground. An airborne wheel counts 0.8 below its
+    // axis, at the root's height, so a car in the air is not pulled down by its own wheels.
     static Rig CarBody(string name, Vector3 position, Quaternion rotation, int layer, float groundY)
     {
         Rig rig = new Rig();
@@ -172,7 +173,7 @@ public static class Kit
             c.enabled = false;
             wheel.AddComponent<Rigidbody>().useGravity = false;
             rig.wheels[i] = wheel;
-            rig.axes[i] = Obj("wheel" + WheelNames[i] + "_axis", root.transform, Corners[i] + new Vector3(0, 0.5f, 0)).transform;
+            rig.axes[i] = Obj("wheel" + WheelNames[i] + "_axis", root.transform, Corners[i] + new Vector3(0, 0.8f, 0)).transform;
         }
         string[] particleNames = { "particFR", "particFL", "particBR", "particBL", "fireTrailR", "fireTrailL" };
         for (int i = 0; i < 6; i++) rig.particles[i] = Obj(particleNames[i], root.transform).AddComponent<ParticleSystem>();

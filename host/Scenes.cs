@@ -4,5 +4,6 @@ public static class Scenes
     public static void RegisterAll()
     {
         MenuScenes.Register();
+        MiniGamesA.Register();
     }
 }
