@@ -773,8 +773,8 @@ public class miniGamesSystem : MonoBehaviour {
 			}
 			break;
 		case miniGamesEnum.shepherd:
-			if (miniGameScore > globalVariables.records [1]) {
-				// Shepherd, quest and crossCountry compare miniGameScore but store bowlHitCount.
+			if (bowlHitCount > globalVariables.records [1]) {
+				// Quest and crossCountry compare miniGameScore but store bowlHitCount.
 				globalVariables.records [1] = bowlHitCount;
 			}
 			break;

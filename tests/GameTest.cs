@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -16,10 +17,15 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 
+    // Invoking the type initializer again does not run it, so globalVariables' defaults are copied
+    // once, before any test changes them, and put back before each test.
+    static readonly (FieldInfo field, object value)[] Defaults = typeof(globalVariables)
+        .GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (f, f.GetValue(null))).ToArray();
+
     protected GameTest()
     {
         PlayerPrefs.FilePath = prefsFile;
-        typeof(globalVariables).TypeInitializer.Invoke(null, null);
+        foreach (var (field, value) in Defaults) field.SetValue(null, value is Array array ? array.Clone() : value);
         RewardBasedVideoAd.ResetInstance();
         Advertisement.NextResult = ShowResult.Finished;
         UnityEngine.Random.InitState(1);

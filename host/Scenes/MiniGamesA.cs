@@ -87,7 +87,9 @@ public static class MiniGamesA
     static void BuildShepherd()
     {
         MiniGameKit.Game game = Common(miniGamesSystem.miniGamesEnum.shepherd, new Vector3(0, 0, -25), Quaternion.identity);
-        Kit.Box("ground", new Vector3(0, -0.5f, 0), new Vector3(300, 1, 300), null, "raceTrack");
+        // A meadow tagged raceTrack where the goal may fall, in a wider field of grass.
+        Kit.Box("ground", new Vector3(0, -0.5f, 0), new Vector3(240, 1, 240), null, "raceTrack");
+        Kit.Box("grass", new Vector3(0, -0.52f, 0), new Vector3(600, 1, 600));
         GameObject flockObject = Kit.Obj("sheepFlock");
         flockObject.AddComponent<AudioSource>();
         sheepFlock flock = flockObject.AddComponent<sheepFlock>();
