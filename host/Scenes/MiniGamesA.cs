@@ -56,6 +56,7 @@ public static class MiniGamesA
             new Vector3(0, -45, 0), new Vector3(0, 45, 0), new Vector3(-10, 0, 0), new Vector3(10, 0, 0),
             new Vector3(0, 0, 10), new Vector3(0, 0, -10),
         };
+        // 22 wide: traffic keeps to lanes up to 8.8 from the middle and time items lie 9 aside.
         gen.roadPieces = new GameObject[planar ? 7 : 11];
         for (int i = 0; i < gen.roadPieces.Length; i++)
             gen.roadPieces[i] = Piece("roadPiece" + i, Quaternion.identity, i == 5 || i == 6 ? 24.7f : 25, 22, turns[i], i > 0 && i < 7 ? 3 : 0);
@@ -107,7 +108,7 @@ public static class MiniGamesA
 
     static void BuildBowling()
     {
-        MiniGameKit.Game game = Common(miniGamesSystem.miniGamesEnum.bowlling, Vector3.zero, Quaternion.identity);
+        Common(miniGamesSystem.miniGamesEnum.bowlling, Vector3.zero, Quaternion.identity);
         // The lane ends over a drop: past its end the car falls.
         Kit.Box("ground", new Vector3(0, -0.5f, 50), new Vector3(16, 1, 120), null, "raceTrack");
         for (int row = 0; row < 4; row++)
@@ -140,7 +141,7 @@ public static class MiniGamesA
 
     static void BuildFootball()
     {
-        MiniGameKit.Game game = Common(miniGamesSystem.miniGamesEnum.football, new Vector3(0, 0, -20), Quaternion.identity);
+        Common(miniGamesSystem.miniGamesEnum.football, new Vector3(0, 0, -20), Quaternion.identity);
         Kit.Box("field", new Vector3(0, -0.5f, 0), new Vector3(60, 1, 100), null, "raceTrack");
         Kit.Box("ball", new Vector3(0, 1, 0), new Vector3(2, 2, 2));
         Kit.Box("goal1", new Vector3(0, 1.5f, 48), new Vector3(12, 3, 2));
