@@ -207,11 +207,10 @@ public class MiniGamesATests : GameTest
         Play("wait 6.5\n" + Gas + "\nwait 1\nuntouch\nwait 198");
         Assert.Equal("1", Text("timeInfoText"));
         Assert.False(Obj("panel_Retry_Next").activeSelf);
-        Sys.setSoccerScore(2, 1);
-        Assert.Equal("2 - 1", Text("countDownText"));
         Wait(1);
+        Assert.Equal("0", Text("timeInfoText"));
         Assert.True(Obj("panel_Retry_Next").activeSelf);
-        Assert.Equal(21, globalVariables.records[4]);
+        Assert.False(Get<PlayerCar>("carPlayer").running);
     }
 
     [Fact]
