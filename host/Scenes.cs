@@ -6,6 +6,7 @@ public static class Scenes
         MenuScenes.Register();
         RewardScenes.Register();
         RaceScenes.Register();
+        MiniGamesA.Register();
         MiniGamesB.Register();
     }
 }

@@ -773,8 +773,7 @@ public class miniGamesSystem : MonoBehaviour {
 			}
 			break;
 		case miniGamesEnum.shepherd:
-			if (miniGameScore > globalVariables.records [1]) {
-				// Shepherd compares miniGameScore but stores bowlHitCount.
+			if (bowlHitCount > globalVariables.records [1]) {
 				globalVariables.records [1] = bowlHitCount;
 			}
 			break;
