@@ -64,6 +64,7 @@ namespace UnityEngine
             if (parentTransform != null) parentTransform.children.Remove(this);
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this);
+            EngineLoop.version++;
             position = worldPosition;
             rotation = worldRotation;
             localScaleValue = newParent == null ? worldScale : Divide(worldScale, newParent.lossyScale);
