@@ -197,20 +197,9 @@ public class RaceTests : GameTest
         Assert.False(Obj("nitroPanel").activeSelf || Obj("nitroButton").activeSelf || button.activeSelf);
         Assert.Equal("Canvas", button.transform.parent.name);
 
-        // Rivals pick items from the coins and spend them; the player picks one too.
-        int[] held = new int[6];
-        bool rivalUsed = false;
-        Drive(60, () =>
-        {
-            for (int n = 1; n <= 5; n++)
-            {
-                int item = F<int>(Rival(n), "itemType");
-                rivalUsed |= held[n] > 0 && item == 0;
-                held[n] = item;
-            }
-            return rivalUsed && Player.GetPlayerItem() > 0;
-        });
-        Assert.True(rivalUsed);
+        // The player, the rivals held a moment on the grid, drives into the first coin row.
+        for (int n = 1; n <= 5; n++) Rival(n).running = false;
+        Drive(5, () => Player.GetPlayerItem() > 0);
         int mine = Player.GetPlayerItem();
         Assert.InRange(mine, 1, 8);
         Frame();
@@ -221,6 +210,22 @@ public class RaceTests : GameTest
         Hold(0.1f, (1000, 360));
         Assert.Equal(0, Player.GetPlayerItem());
         Assert.False(button.activeSelf);
+
+        // The rivals, let go, pick items from the coins and spend them.
+        for (int n = 1; n <= 5; n++) Rival(n).running = true;
+        int[] held = new int[6];
+        bool rivalUsed = false;
+        Drive(30, () =>
+        {
+            for (int n = 1; n <= 5; n++)
+            {
+                int item = F<int>(Rival(n), "itemType");
+                rivalUsed |= held[n] > 0 && item == 0;
+                held[n] = item;
+            }
+            return rivalUsed;
+        });
+        Assert.True(rivalUsed);
     }
 
     // A battle scene whose start is held back: the cars stay on the grid, the player takes input.
@@ -317,18 +322,26 @@ public class RaceTests : GameTest
         Wait(9);
         Assert.Null(Obj("shield(Clone)"));
 
-        // A missile follows the waypoints, then homes on a car ahead and blows it up within 1.1.
-        Vector3 bend = State.cars[0].GetComponent<PlayerCar>().checkPoints[4].position;
+        // A missile follows the waypoints; past its first half second it homes on a car ahead of
+        // its nose (a rival alone on the back straight) and blows it up within 1.1.
+        Vector3 bend = p.checkPoints[4].position;
         GameObject missile = Drop(p.misil, bend + Vector3.up, Quaternion.LookRotation(-Vector3.right));
         int first = missile.GetComponent<IA_Misil>().nextWayPointNumber;
         Wait(0.5f);
         Assert.NotEqual(first, missile.GetComponent<IA_Misil>().nextWayPointNumber);
         UnityEngine.Object.Destroy(missile);
+        Transform lone = Rival(1).transform, back = p.checkPoints[7];
+        lone.position = back.position + back.forward * 14;
+        lone.rotation = back.rotation;
+        Wait(0.5f);
         float[] before = State.cars.Select(c => Life(c)).ToArray();
-        Drop(p.misil, p.transform.position + p.transform.forward * 2.1f, p.transform.rotation);
-        Until(() => Obj("misil(Clone)") == null, 10);
-        Assert.Null(Obj("misil(Clone)"));
-        Assert.Single(before.Zip(State.cars.Select(c => Life(c)), (x, y) => x - y).Where(d => d >= 12));
+        missile = Drop(p.misil, lone.position - lone.forward * 12, lone.rotation);
+        SetF(missile.GetComponent<IA_Misil>(), "lifeTime", 0.5f);
+        Until(() => !missile, 0.5f);
+        Assert.False(missile);
+        float[] lost = before.Zip(State.cars.Select(c => Life(c)), (x, y) => x - y).ToArray();
+        Assert.Equal(12f, lost[1]);
+        Assert.Single(lost, d => d >= 12);
     }
 
     // The player's inputs in each control mode: steer -1/0/1, gas, nitro (touch, gamepad, tilt).
@@ -469,7 +482,7 @@ public class RaceTests : GameTest
         Assert.Equal(10f * (nitro > 10 ? 2 : 1), nitro, 0);
         Assert.Equal(4, backAt - hiddenAt, 1);
         Assert.InRange(turbo, 2.9f, 3f);
-        Assert.True(high > 0.45f); // the body is pulled back onto its wheels: a hop
+        Assert.True(high > 1.5f); // the jump pad launches the car
         Assert.Equal(bushes - 2, Count("bush"));
         Assert.Equal(2, Count("hojas(Clone)"));
 

@@ -122,16 +122,18 @@ public static class RaceScenes
         }
 
         // Track items: coin rows, turbo and jump pads on the back straight, bushes, quest items.
-        for (int row = 0; row < 2; row++)
+        // The back straight's coin row lies before the jump pad: a launched car flies over the
+        // ground behind it.
+        float back = l + Mathf.PI * r;
+        foreach (float s in new[] { 0.15f * P, back + 0.4f * l })
         {
             for (int k = -1; k <= 1; k++)
             {
-                GameObject coin = OnLoop(loop, P * (0.15f + 0.5f * row), "coin", new Vector3(1.6f, 1.6f, 1.6f), 2.5f * k);
+                GameObject coin = OnLoop(loop, s, "coin", new Vector3(1.6f, 1.6f, 1.6f), 2.5f * k);
                 coin.AddComponent<AudioSource>();
                 coin.AddComponent<Coin>();
             }
         }
-        float back = l + Mathf.PI * r;
         OnLoop(loop, back + 0.2f * l, "turbo", new Vector3(10, 0.5f, 3)).AddComponent<triggerTurbo>();
         OnLoop(loop, back + 0.7f * l, "jump", new Vector3(10, 0.6f, 2)).AddComponent<triggerJump_race>();
         GameObject hojas = Kit.Prefab("hojas");
