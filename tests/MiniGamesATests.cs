@@ -148,10 +148,13 @@ public class MiniGamesATests : GameTest
         Start("shepherd");
         Play("wait 6.5\n" + Gas + "\nwait 1.5\nuntouch\nwait 1");
         Transform flock = Obj("sheepFlock").transform, goal = Obj("goal").transform;
-        var near = Enumerable.Range(0, flock.childCount).Select(flock.GetChild).Where(s => Vector3.Distance(s.position, Car.position) < 10).ToList();
-        float before = near.Average(s => Vector3.Distance(s.position, Car.position));
+        // The sheep within 6 of where the car is run from that spot: over 1 further in 0.5 s on
+        // average (a flock blind to the car drifts under 0.5).
+        Vector3 spot = Car.position;
+        var near = Enumerable.Range(0, flock.childCount).Select(flock.GetChild).Where(s => Vector3.Distance(s.position, spot) < 6).ToList();
+        float before = near.Average(s => Vector3.Distance(s.position, spot));
         Wait(0.5f);
-        Assert.True(near.Count > 5 && near.Average(s => Vector3.Distance(s.position, Car.position)) > before + 1);
+        Assert.True(near.Count > 5 && near.Average(s => Vector3.Distance(s.position, spot)) > before + 1);
 
         // 101 sheep at the goal score one flock, and the goal moves 60-100 from the centre.
         Vector3 mark = goal.position;

@@ -23,13 +23,14 @@ public class MiniGamesBTests : GameTest
         return Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
     }
 
-    // Plays as a thumb on the touch screen: gas held, steering toward the target, until done.
-    static void Drive(Func<Vector3> target, float seconds, Func<bool> done = null)
+    // Plays as a thumb on the touch screen: gas held (unless not), steering toward the target, until
+    // done.
+    static void Drive(Func<Vector3> target, float seconds, Func<bool> done = null, bool gas = true)
     {
         for (float t = 0; t < seconds && !(done != null && done()); t += Program.FrameTime)
         {
             Input.LiftTouches();
-            Input.HoldTouch(1000, 100);
+            if (gas) Input.HoldTouch(1000, 100);
             float angle = Angle(target());
             if (Math.Abs(angle) > 3) Input.HoldTouch(angle < 0 ? 100 : 400, 300);
             EngineLoop.Frame(Program.FrameTime);
@@ -101,17 +102,24 @@ public class MiniGamesBTests : GameTest
         Wait(8.7f);
         float lastZ = Car.position.z;
         bool wrapped = false;
+        // Up the middle column and through the wrap until its 15 pickups are taken, then head-on
+        // into the nearest chaser coming its way.
         Drive(() => Car.position + Car.forward, 15, () =>
         {
             wrapped |= Car.position.z < lastZ - 100;
             lastZ = Car.position.z;
-            return Ended;
+            return Info == "15 / 165";
         });
         Assert.True(wrapped);
         Assert.Equal("15 / 165", Info);
+        Drive(() =>
+        {
+            var near = Sys.cars.Skip(1).Select(c => c.transform).OrderBy(c => Vector3.Distance(c.position, Car.position));
+            return (near.FirstOrDefault(c => Vector3.Dot(c.forward, Car.position - c.position) > 0) ?? near.First()).position;
+        }, 20, () => Ended);
         Assert.False(Obj("carPlayer").activeSelf);
         Assert.Contains(Sys.cars.Skip(1), c => Vector3.Distance(c.transform.position, Car.position) < 3.3f + 1);
-        Assert.Equal(15, globalVariables.records[7]);
+        Assert.Equal(globalVariables.records[7] + " / 165", Info);
     }
 
     [Fact]
@@ -138,19 +146,30 @@ public class MiniGamesBTests : GameTest
         Color[] colours = Enumerable.Range(0, 26).Select(i => container.GetChild(i).GetComponent<Renderer>().material.color).ToArray();
         Assert.NotEqual(colours[0], colours[1]);
         Assert.Equal(colours[0], colours[25]);
+        Vector3 last = Car.position;
+        float Yaw(Vector3 v) { return Mathf.Atan2(v.x, v.z) * Mathf.Rad2Deg; }
+        // The track three pieces past the nearest, turned on by the angle the car slides off it, as
+        // a player countersteers.
         Vector3 Ahead()
         {
-            for (int i = 0; i < container.childCount; i++)
-                if (container.GetChild(i).position.x > Car.position.x + 12) return container.GetChild(i).position;
-            return Car.position + Car.forward;
+            int near = 0;
+            for (int i = 1; i < container.childCount; i++)
+                if (Vector3.Distance(container.GetChild(i).position, Car.position) < Vector3.Distance(container.GetChild(near).position, Car.position)) near = i;
+            Vector3 to = container.GetChild(Math.Min(near + 3, container.childCount - 1)).position - Car.position, motion = Car.position - last;
+            last = Car.position;
+            return Car.position + Quaternion.AngleAxis(motion.magnitude < 0.05f ? 0 : Yaw(to) - Yaw(motion), Vector3.up) * to;
         }
         Assert.Equal("40", Sys.countDownText.text);
-        Drive(Ahead, 200, () => Ended);
-        // Time items (each 5 s and 5 nitro) kept it going well past 40 s.
-        Assert.True(globalVariables.nitro >= 15);
+        float start = Time.time;
+        // Gas until three time items are taken, then it rolls to a stop and the clock ends it.
+        Drive(Ahead, 60, () => globalVariables.nitro >= 15);
+        Assert.False(Ended);
+        Drive(Ahead, 60, () => Ended, false);
         Assert.Equal("0", Sys.countDownText.text);
+        // Each item added 5 s (and 5 nitro) to the 40.
+        Assert.InRange(Time.time - start, 39 + globalVariables.nitro, 41 + globalVariables.nitro);
         int meters = int.Parse(Info.Split(' ')[0]);
-        Assert.True(meters > 1000);
+        Assert.True(meters > 500);
         Assert.Equal(meters, globalVariables.records[10]);
     }
 
