@@ -149,7 +149,7 @@ public class MiniGamesATests : GameTest
         Play("wait 6.5\n" + Gas + "\nwait 1.5\nuntouch\nwait 1");
         Transform flock = Obj("sheepFlock").transform, goal = Obj("goal").transform;
         // The sheep within 6 of where the car is run from that spot: over 1 further in 0.5 s on
-        // average (a flock blind to the car drifts under 0.5).
+        // average (a flock blind to the car drifts 0.5 at most).
         Vector3 spot = Car.position;
         var near = Enumerable.Range(0, flock.childCount).Select(flock.GetChild).Where(s => Vector3.Distance(s.position, spot) < 6).ToList();
         float before = near.Average(s => Vector3.Distance(s.position, spot));
