@@ -149,7 +149,7 @@ namespace UnityEngine
         {
             angle %= 360f;
             if (angle < 0) angle += 360f;
-            return angle >= 360f ? 0 : angle;
+            return angle >= 360f || angle == 0f ? 0f : angle;
         }
 
         public override string ToString() { return eulerAngles.ToString(); }
