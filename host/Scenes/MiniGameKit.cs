@@ -21,6 +21,8 @@ public static class MiniGameKit
         game.cam = Kit.Camera();
         game.weapons = Kit.MakeWeapons();
         game.player = Kit.PlayerCar(start, rotation, game.cam, game.weapons, groundY);
+        // PlayerCar tracks its checkpoints while running, so the car gets one, out of its way.
+        game.player.checkPoints = new[] { Kit.Obj("farCheckPoint", null, new Vector3(0, 0, -5000)).transform };
 
         GameObject systemObject = Kit.Obj("System");
         miniGamesSystem s = systemObject.AddComponent<miniGamesSystem>();

@@ -18,14 +18,6 @@ public static class MiniGamesA
         SceneManager.Register(10, "infiniteRoadPlain", () => BuildRoad(true));
     }
 
-    // PlayerCar tracks its checkpoints while running, so the car gets one, out of its way.
-    static MiniGameKit.Game Common(miniGamesSystem.miniGamesEnum mode, Vector3 start, Quaternion rotation)
-    {
-        MiniGameKit.Game game = MiniGameKit.Common(mode, start, rotation);
-        game.player.checkPoints = new[] { Kit.Obj("checkPoint", null, new Vector3(0, 0, -5000)).transform };
-        return game;
-    }
-
     // A piece template: a root at the piece's start and one box along the chord the generator
     // advances over (turned by half of the piece's pitch, yaw and roll), its top at the start,
     // lengthened by extra at both ends to close the gap on the outside of turns.
@@ -42,7 +34,7 @@ public static class MiniGamesA
 
     static void BuildRoad(bool planar)
     {
-        MiniGameKit.Game game = Common(planar ? miniGamesSystem.miniGamesEnum.infinitePlanar : miniGamesSystem.miniGamesEnum.infinite, Vector3.zero, Quaternion.identity);
+        MiniGameKit.Game game = MiniGameKit.Common(planar ? miniGamesSystem.miniGamesEnum.infinitePlanar : miniGamesSystem.miniGamesEnum.infinite, Vector3.zero, Quaternion.identity);
         RoadGenerator gen = Kit.Obj("RoadGenerator").AddComponent<RoadGenerator>();
         gen.planar = planar;
         gen.system = game.system.gameObject;
@@ -87,7 +79,7 @@ public static class MiniGamesA
 
     static void BuildShepherd()
     {
-        MiniGameKit.Game game = Common(miniGamesSystem.miniGamesEnum.shepherd, new Vector3(0, 0, -25), Quaternion.identity);
+        MiniGameKit.Game game = MiniGameKit.Common(miniGamesSystem.miniGamesEnum.shepherd, new Vector3(0, 0, -25), Quaternion.identity);
         // A meadow tagged raceTrack where the goal may fall, in a wider field of grass.
         Kit.Box("ground", new Vector3(0, -0.5f, 0), new Vector3(240, 1, 240), null, "raceTrack");
         Kit.Box("grass", new Vector3(0, -0.52f, 0), new Vector3(600, 1, 600));
@@ -108,7 +100,7 @@ public static class MiniGamesA
 
     static void BuildBowling()
     {
-        Common(miniGamesSystem.miniGamesEnum.bowlling, Vector3.zero, Quaternion.identity);
+        MiniGameKit.Common(miniGamesSystem.miniGamesEnum.bowlling, Vector3.zero, Quaternion.identity);
         // The lane ends over a drop: past its end the car falls.
         Kit.Box("ground", new Vector3(0, -0.5f, 50), new Vector3(16, 1, 120), null, "raceTrack");
         for (int row = 0; row < 4; row++)
@@ -118,7 +110,7 @@ public static class MiniGamesA
 
     static void BuildRally()
     {
-        MiniGameKit.Game game = Common(miniGamesSystem.miniGamesEnum.rally, Vector3.zero, Quaternion.identity);
+        MiniGameKit.Game game = MiniGameKit.Common(miniGamesSystem.miniGamesEnum.rally, Vector3.zero, Quaternion.identity);
         GameObject genObject = Kit.Obj("rallyGen");
         genObject.AddComponent<AudioSource>();
         rallyGen gen = genObject.AddComponent<rallyGen>();
@@ -141,7 +133,7 @@ public static class MiniGamesA
 
     static void BuildFootball()
     {
-        Common(miniGamesSystem.miniGamesEnum.football, new Vector3(0, 0, -20), Quaternion.identity);
+        MiniGameKit.Common(miniGamesSystem.miniGamesEnum.football, new Vector3(0, 0, -20), Quaternion.identity);
         Kit.Box("field", new Vector3(0, -0.5f, 0), new Vector3(60, 1, 100), null, "raceTrack");
         Kit.Box("ball", new Vector3(0, 1, 0), new Vector3(2, 2, 2));
         Kit.Box("goal1", new Vector3(0, 1.5f, 48), new Vector3(12, 3, 2));
@@ -160,7 +152,7 @@ public static class MiniGamesA
         // The generator comes first, so its first piece is laid before the car's first frame.
         GameObject genObject = Kit.Obj("jmpingGenerator");
         jmpingGenerator gen = genObject.AddComponent<jmpingGenerator>();
-        MiniGameKit.Game game = Common(miniGamesSystem.miniGamesEnum.jumping, Vector3.zero, Quaternion.Euler(0, 90, 0));
+        MiniGameKit.Game game = MiniGameKit.Common(miniGamesSystem.miniGamesEnum.jumping, Vector3.zero, Quaternion.Euler(0, 90, 0));
         gen.player = game.player.transform;
         gen.genPoint = Kit.Obj("genPoint", null, new Vector3(-5, 0, 0)).transform;
         gen.container = Kit.Obj("container").transform;

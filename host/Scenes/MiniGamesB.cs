@@ -17,14 +17,6 @@ public static class MiniGamesB
         SceneManager.Register(14, "terrain02", () => BuildTerrain(true));
     }
 
-    // PlayerCar tracks its checkPoints while running, so every car needs at least one.
-    static Transform CheckPoint(MiniGameKit.Game game, Vector3 position)
-    {
-        Transform point = Kit.Obj("checkPoint", null, position).transform;
-        game.player.checkPoints = new[] { point };
-        return point;
-    }
-
     static GameObject TimeItem(GameObject parts)
     {
         GameObject item = Kit.Prefab("timeItem");
@@ -111,7 +103,6 @@ public static class MiniGamesB
     static void BuildPacman()
     {
         MiniGameKit.Game game = MiniGameKit.Common(miniGamesSystem.miniGamesEnum.pacman, new Vector3(0, 0, -5), Quaternion.identity);
-        CheckPoint(game, new Vector3(0, 0, 40));
         Kit.Box("floor", new Vector3(0, -0.5f, 0), new Vector3(110, 1, 180), null, "raceTrack");
         Kit.Box("wallL", new Vector3(-55.5f, 1, 0), new Vector3(1, 3, 180));
         Kit.Box("wallR", new Vector3(55.5f, 1, 0), new Vector3(1, 3, 180));
@@ -185,7 +176,6 @@ public static class MiniGamesB
     static void BuildCrossy()
     {
         MiniGameKit.Game game = MiniGameKit.Common(miniGamesSystem.miniGamesEnum.crossy, new Vector3(0, 0, 5), Quaternion.identity);
-        CheckPoint(game, new Vector3(0, 0, 150));
         GameObject[] pieces = new GameObject[PlanarTurns.Length];
         for (int k = 0; k < pieces.Length; k++)
         {
@@ -215,7 +205,6 @@ public static class MiniGamesB
     static void BuildRainbow()
     {
         MiniGameKit.Game game = MiniGameKit.Common(miniGamesSystem.miniGamesEnum.rainbow, Vector3.zero, Quaternion.Euler(0, 90, 0));
-        CheckPoint(game, new Vector3(150, 0, 0));
         Kit.Box("firstPiece", new Vector3(-5, -0.25f, 0), new Vector3(20, 0.5f, 12), null, "raceTrack");
         trialsGenerator generator = Kit.Obj("trialsGenerator").AddComponent<trialsGenerator>();
         generator.system = game.system.gameObject;
@@ -233,7 +222,6 @@ public static class MiniGamesB
     static void BuildTron()
     {
         MiniGameKit.Game game = MiniGameKit.Common(miniGamesSystem.miniGamesEnum.tron, new Vector3(0, 0, -45), Quaternion.identity);
-        CheckPoint(game, Vector3.zero);
         Kit.Box("floor", new Vector3(0, -0.5f, 0), new Vector3(120, 1, 120), null, "raceTrack");
         for (int s = -1; s <= 1; s += 2)
         {

@@ -225,7 +225,7 @@ public static class RaceScenes
         menu.buttonExit.SetActive(false);
 
         AdMobInterstitial interstitial = Kit.Obj("interstitial").AddComponent<AdMobInterstitial>();
-        interstitial.adMobData = Kit.Data<AdMbobDataSO>("interstitialData", d => d.androidID = "ca-app-pub-3940256099942544/1033173712");
+        interstitial.adMobData = Kit.Data<AdMbobDataSO>("interstitialData", d => d.androidID = "test-interstitial");
         interstitial.onAdClosedOrFailedToLoad = new UnityEvent();
         interstitial.onAdClosedOrFailedToLoad.AddListener(menu.exitToTrackSelectionMenu);
 
