@@ -18,8 +18,6 @@ public static class Kit
         return go;
     }
 
-    public static T Add<T>(GameObject go) where T : Component, new() { return go.AddComponent<T>(); }
-
     // A box whose transform is scaled to size, with a unit BoxCollider (a trigger on layer 2 if asked).
     public static GameObject Box(string name, Vector3 position, Vector3 size, Transform parent = null, string tag = null, bool trigger = false)
     {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -37,9 +36,6 @@ public class MenuTests : GameTest
     static void Stick(string axis, int value) { Play("axis " + axis + " " + value + "\nwait 0.1\naxis " + axis + " 0\nwait 0.35"); }
 
     static void Confirm(string button = "Submit") { Play("press " + button + "\nwait 0.05\nrelease " + button + "\nwait 0.35"); }
-
-    // A stand-in for a scene another builder makes, so a load can be seen.
-    static void Dummy(int index, string name) { SceneManager.Register(index, name, () => Kit.Obj(name + "Root")); }
 
     [Fact]
     public void Job1_SplashSlidesThenLoadsTheMenu()
@@ -129,7 +125,6 @@ public class MenuTests : GameTest
         globalVariables.medals[1, 0, 2] = 1;
         globalVariables.medals[1, 0, 3] = 1;
         Menu0();
-        Dummy(40, "02_01");
         Play("click race\nclick cup1");
         Assert.Equal("Race Mode\nSelect Cup", Label("modeSelectedText"));
         Assert.Equal("CUP 1\nRace Mode\nSelect Race", Label("cupSelectedText"));
@@ -179,7 +174,6 @@ public class MenuTests : GameTest
         globalVariables.videosForChallenges = 1;
         globalVariables.records[1] = 3;
         Menu0();
-        Dummy(5, "rally");
         Play("click challenges");
         Assert.Equal(4, Menu.botonesMenuChallenges.Take(16).Count(b => b.GetComponent<Button>().interactable));
         Assert.Equal("3 flocks", Label("record1"));
@@ -233,7 +227,7 @@ public class MenuTests : GameTest
     {
         globalVariables.controlMode = 1;
         Menu0();
-        Play("click options\nwait 0.05\nclick botonRedefine\nwait 0.05");
+        Play("wait 0.05\nclick botonRedefine\nwait 0.05");
         Assert.Equal("press Acelerate (button)", Label("instrunccionesText"));
         Play("press Gamepad_Button_5\nwait 0.05\nrelease Gamepad_Button_5");
         Assert.Equal("OK", Label("instrunccionesText"));
@@ -245,13 +239,14 @@ public class MenuTests : GameTest
             globalVariables.button_C_selected, globalVariables.button_Pause_selected, globalVariables.button_Camera_selected));
         Assert.True(Menu.panelStart.activeSelf && !Menu.panelRedefine.activeSelf);
 
+        Assert.Null(Active("optionsBack"));
+
         // The new accelerate button confirms in the menu; the old one no longer does.
-        Play("click optionsBack");
         Stick("Vertical", -1);
         Confirm("Gamepad_Button_0");
         Assert.False(Menu.panel2.activeSelf);
         Confirm("Gamepad_Button_5");
-        Assert.True(Menu.panel2.activeSelf);
+        Assert.Equal("Race Mode\nSelect Cup", Label("modeSelectedText"));
     }
 
     [Fact]
@@ -260,7 +255,6 @@ public class MenuTests : GameTest
         Gold(5);
         globalVariables.controlMode = 1;
         Start("Select_Menu");
-        Dummy(7, "jumpingFever");
         Play("wait 0.05");
         Confirm();
         Assert.Equal(Green, Menu.botonesMenuStart[1].color);

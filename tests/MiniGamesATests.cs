@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -68,8 +67,6 @@ public class MiniGamesATests : GameTest
     public void CountdownStartsTheCarThenPauseCameraRetryAndExitWork()
     {
         Start("bowlingTime");
-        // The menu is another helper's scene: a blank one shows the exit's request.
-        SceneManager.Register(1, "Select_Menu", () => Kit.Obj("menu"));
         Wait(4);
         Assert.Equal("3", Text("countDownText"));
         Assert.False(Get<PlayerCar>("carPlayer").running);
@@ -95,8 +92,9 @@ public class MiniGamesATests : GameTest
         Assert.False(Obj("panel_Retry_Next").activeSelf);
         Play("click pause\nclick buttonExit");
         Assert.Equal(new[] { "Select_Menu" }, Scenes());
-        Assert.True(globalVariables.exitingFromTrack);
         Assert.Equal(1, Time.timeScale);
+        Wait(0.05f);
+        Assert.True(Obj("panelMiniGames").activeSelf);
     }
 
     [Fact]

@@ -106,6 +106,7 @@ public static class MenuScenes
         int[] lockable = { 1, 2, 3, 5 };
         for (int i = 0; i < 4; i++) m.lockedText[i] = Kit.Text("lockedText" + i, m.botonesMenuStart[lockable[i]].transform, "locked").gameObject;
         Kit.Button("buttonVideoNitro", start, manager.CallNitroReward);
+        m.botonRedefine = Kit.Button("botonRedefine", start, m.openRedefinePanel).gameObject;
 
         // Cup panel: cups 1..8 and back.
         m.panel2 = Panel("panel2", canvas);
@@ -187,7 +188,6 @@ public static class MenuScenes
         Kit.Button("music", options, m.shitchMusicOnOff);
         Kit.Button("shadows", options, m.shitchShadowsOnOff);
         Kit.Button("controlMode", options, m.changeControlMode);
-        m.botonRedefine = Kit.Button("botonRedefine", options, m.openRedefinePanel).gameObject;
         Kit.Button("credits", options, m.openCreditsPanel);
         Kit.Button("help", options, m.OpenHelpPanel);
         Kit.Button("unlockAll", options, m.UnlockAll);

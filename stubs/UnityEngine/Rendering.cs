@@ -28,7 +28,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) { return pixels[(int)Mathf.Clamp(y, 0, height - 1) * width + (int)Mathf.Clamp(x, 0, width - 1)]; }
         public void Apply() { }
     }
 
