@@ -173,9 +173,9 @@ public class IA_Car : MonoBehaviour {
 			turningPower = Mathf.Lerp(turningPower, (ang * 0.02f) - 0.35f, 0.15f);
 			if (ang < -maxAngleThursting) {
 				thurstPower = Mathf.Lerp(thurstPower, -0.01f, accelerationSmooth);
-			} else {
 				inCurve = true;
-				thurstPower = Mathf.Lerp(thurstPower, -0.300f +  (ang * 0.0056f), accelerationSmooth);
+			} else {
+				thurstPower = Mathf.Lerp(thurstPower, -0.300f -  (ang * 0.0056f), accelerationSmooth);
 			}
 		} else {
 			// Roughly a 1.7% chance each frame to toggle the nitro wish, so bursts start and end

@@ -50,7 +50,7 @@ public class IA_Misil : MonoBehaviour {
 		// nearestCar stays -1 and the missile keeps following waypoints.
 		float carDistMin=10;
 		for(int i=0;i<cars.Length;i++){
-			float d = Vector3.Distance(cars[i].position,transform.position+transform.forward*carDistMin*0.6f);
+			float d = Vector3.Distance(cars[i].position,transform.position+transform.forward*6f);
 			if(d<carDistMin){
 				carDistMin=d;
 				nearestCar=i;

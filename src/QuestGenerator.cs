@@ -48,6 +48,7 @@ public class QuestGenerator : MonoBehaviour
             }
             if (dist < hitoRadius)
             {
+                Instantiate(pickItemParts, checkPoint.position, checkPoint.rotation);
                 newCheckPointPosition();
             }
         }
@@ -75,6 +76,8 @@ public class QuestGenerator : MonoBehaviour
                     showturnR_time = 0.5f;
                 }
             }
+            else
+                turnRightPanel.SetActive(false);
             
         }
         else
@@ -99,6 +102,8 @@ public class QuestGenerator : MonoBehaviour
                     showturnL_time = 0.5f;
                 }
             }
+            else
+                turnLeftPanel.SetActive(false);
         }
         else
             turnLeftPanel.SetActive(false);
@@ -125,6 +130,8 @@ public class QuestGenerator : MonoBehaviour
                     showturnR_time = 0.5f;
                 }
             }
+            else
+                turnRightPanel.SetActive(false);
 
         }
         else
@@ -147,6 +154,8 @@ public class QuestGenerator : MonoBehaviour
                     showturnL_time = 0.5f;
                 }
             }
+            else
+                turnLeftPanel.SetActive(false);
         }
         else
             turnLeftPanel.SetActive(false);
@@ -157,7 +166,6 @@ public class QuestGenerator : MonoBehaviour
     }
     void newCheckPointPosition()
     {
-        Instantiate(pickItemParts, checkPoint.position, checkPoint.rotation);
         // Integer Random.Range, so the distance is a whole number from 80 to 179.
         float dist = Random.Range(80, 180);
         checkPoint.position = player.position;
@@ -197,6 +205,7 @@ public class QuestGenerator : MonoBehaviour
         // only 40 degrees either side of the player's.
         float dist = Random.Range(520f, 800f);
         checkPoint.position = player.position;
+        checkPoint.rotation = Quaternion.Euler(0f, player.eulerAngles.y, 0f);
         checkPoint.Rotate(0f, Random.Range(-40f, 40f), 0f);
         checkPoint.position += checkPoint.forward * dist;
         // The enlarged marker and hidden second child mark an unplaced checkpoint;

@@ -78,7 +78,7 @@ public class hiWay_IA_Car : MonoBehaviour
 
 					} else {
 						quat = Quaternion.LookRotation (transform.forward, Vector3.up);
-						transform.rotation = Quaternion.Lerp (oldQuat, quat, 0.035f);
+						transform.rotation = Quaternion.Lerp (transform.rotation, quat, 0.035f);
 
 					}
 					// Snaps the car 1.3 units above the hit point whenever ground lies within 3.25

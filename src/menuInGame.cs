@@ -113,9 +113,9 @@ public class menuInGame : MonoBehaviour {
 						}
 
 					}
-					// Confirmation is only read while the move delay is negative, meaning the
-					// stick has been released for at least a frame.
-					if(cursorRelease< 0)
+					// Confirmation is read once the move delay has run out, and at once when the
+					// panel opens.
+					if(cursorRelease<= 0)
 					{
 						if(Input.GetButtonDown("Gamepad_Button_"+globalVariables.button_A_selected) || Input.GetButtonDown("Submit"))
 						{
@@ -221,6 +221,7 @@ public class menuInGame : MonoBehaviour {
 	}
 	public void retryScene()
 	{
+		Time.timeScale = 1;
 		
 		// Scene names follow "0<cup>_0<track>", so cup 2 track 3 loads "02_03"; this only holds
 		// for single-digit numbers.
@@ -257,7 +258,7 @@ public class menuInGame : MonoBehaviour {
 					}
 				}
 			}
-		} else {
+		} else if (globalVariables.questCompleted[(globalVariables.cupSelected-1)*4+globalVariables.trackSelected -1]>0) {
 
 			if (globalVariables.trackSelected < 4) {
 				globalVariables.trackSelected += 1;

@@ -118,6 +118,7 @@ public class menuSelect : MonoBehaviour {
 			menuCarSelectActive = false;
 			cursorPosX = 0;
 			cursorPosY = 0;
+			cursorRelease = 0.3f;
 
 
 
@@ -132,6 +133,7 @@ public class menuSelect : MonoBehaviour {
 					menuSelectTrackActive = false;
 					menuChallengesActive = true;
 					menuCarSelectActive = false;
+					camPosNum = 2;
 				} else {
 					panelStart.SetActive (false);
 					panel2.SetActive (false);
@@ -225,7 +227,7 @@ public class menuSelect : MonoBehaviour {
 			redefine ();
 		}
 
-		if (globalVariables.controlMode == 1) {
+		if (globalVariables.controlMode == 1 && !redefiniendo) {
 			botonRedefine.SetActive(true);
 		} else {
 			botonRedefine.SetActive(false);
@@ -245,6 +247,7 @@ public class menuSelect : MonoBehaviour {
 				menuCarSelectActive = false;
 				cursorPosX = 0;
 				cursorPosY = 1;
+				cursorRelease = 0.3f;
 			}
 		}
 		
@@ -1207,9 +1210,9 @@ public class menuSelect : MonoBehaviour {
 			if (cursorRelease < 0) {
 				if (Input.GetButtonDown ("Gamepad_Button_" + globalVariables.button_A_selected) || Input.GetButtonDown ("Submit")) {
 					
-					// Only the first gold+1 challenges can start from the gamepad. Video-unlocked
-					// challenges are enabled for touch in minigamesShowUnlocked.
-					if (p < (getNumberOfGoldMedals () + 1)) {
+					// The first gold+1+videosForChallenges challenges start, as minigamesShowUnlocked
+					// opens them for touch.
+					if (p < (getNumberOfGoldMedals () + 1 + globalVariables.videosForChallenges)) {
 
 						switch (p) {
 						case 0:
@@ -1463,7 +1466,8 @@ public class menuSelect : MonoBehaviour {
 					botonesMenuSelectCup[i].color = new Color(1,1,1,1);
 				}
 			}
-			if (cursorRelease < 0) {
+			// A locked cup ignores confirm, as a locked track does.
+			if (cursorRelease < 0 && botonesMenuSelectCup [m].gameObject.GetComponent<Button>().interactable) {
 				if (Input.GetButtonDown ("Gamepad_Button_" + globalVariables.button_A_selected) || Input.GetButtonDown ("Submit")) {
 					switch (m) {
 					case 0:
@@ -1551,7 +1555,7 @@ public class menuSelect : MonoBehaviour {
 						}
 						break;
 					case 3:
-						if (getNumberOfGoldMedals() > 4) {
+						if (getNumberOfGoldMedals() > 1) {
 							openMiniGamesPanel();
 						}
 						break;
@@ -1667,9 +1671,8 @@ public class menuSelect : MonoBehaviour {
 		
 		int minutes = (int)(timeFloat / 60);
 		int seconds = (int)(timeFloat - minutes * 60);
-		// Takes the hundredths by removing the whole seconds from the scaled value. This relies on
-		// float math on the 0.01 product.
-		int decimales = (int)((timeFloat*100) - ((int)(timeFloat)) *100);
+		// The hundredths come from the whole input, so float rounding cannot take one off.
+		int decimales = timeInt % 100;
 		
 		if (seconds < 10) {
 						result = string.Empty + minutes + ":0" + seconds;

@@ -55,6 +55,7 @@ public class miniGamesSystem : MonoBehaviour {
 	void Start () {
 		// Counted once per scene load, so every retry also increments it.
 		globalVariables.raceCount4Video++;
+		fpsTimeMeasure = Time.realtimeSinceStartup;
 		if(globalVariables.controlMode == 0){
 			botonesTouch.SetActive (true);
 		}else{
@@ -181,9 +182,9 @@ public class miniGamesSystem : MonoBehaviour {
 					}
 
 
-					// Needs a strictly negative value, so a submit waits at least one frame after
-					// the throttle runs out.
-					if (cursorRelease < 0) {
+					// A submit is read once the throttle has run out, and at once when the panel
+					// opens.
+					if (cursorRelease <= 0) {
 
 						if (Input.GetButtonDown ("Gamepad_Button_" + globalVariables.button_A_selected) || Input.GetButtonDown ("Submit")) {
 							switch (cursorPosX) {
@@ -240,7 +241,7 @@ public class miniGamesSystem : MonoBehaviour {
 
 	void crossCountrySystem(){
 
-		if (cars [0].GetComponent<PlayerCar> ().isHitted ()) {
+		if (cars [0].GetComponent<PlayerCar> ().isHitted () || !cars [0].activeSelf) {
 			life = cars [0].GetComponent<PlayerCar> ().getLife ();
 			lifeBarTimer = 1.5f;
 		}
@@ -256,10 +257,10 @@ public class miniGamesSystem : MonoBehaviour {
 			lifeCount.enabled = false;
 		}
 
-		// This check has no running guard, so the panel is reopened and records saved on every
-		// frame while life is near zero.
+		// Running out of life forces the 40 s limit, so the timed end sequence below handles the
+		// loss.
 		if (life < 0.1f) {
-			OpenPanelRetryNext ();
+			endTime ();
 		}
 
 		int timeLeft = 40 - (int)raceTime;
@@ -279,7 +280,7 @@ public class miniGamesSystem : MonoBehaviour {
 	}
 
 	void questSystem(){
-		if (cars [0].GetComponent<PlayerCar> ().isHitted ()) {
+		if (cars [0].GetComponent<PlayerCar> ().isHitted () || !cars [0].activeSelf) {
 			life = cars [0].GetComponent<PlayerCar> ().getLife ();
 			lifeBarTimer = 1.5f;
 		}
@@ -296,7 +297,7 @@ public class miniGamesSystem : MonoBehaviour {
 		}
 
 		if (life < 0.1f) {
-			OpenPanelRetryNext ();
+			endTime ();
 		}
 
 		int timeLeft = 40 - (int)raceTime;
@@ -317,7 +318,7 @@ public class miniGamesSystem : MonoBehaviour {
 
 	void rallySystem(){
 
-		if (cars [0].GetComponent<PlayerCar> ().isHitted ()) {
+		if (cars [0].GetComponent<PlayerCar> ().isHitted () || !cars [0].activeSelf) {
 			life = cars [0].GetComponent<PlayerCar> ().getLife ();
 			lifeBarTimer = 1.5f;
 		}
@@ -361,7 +362,7 @@ public class miniGamesSystem : MonoBehaviour {
 
 	void shepherdSystem(){
 		
-		if (cars [0].GetComponent<PlayerCar> ().isHitted ()) {
+		if (cars [0].GetComponent<PlayerCar> ().isHitted () || !cars [0].activeSelf) {
 			life = cars [0].GetComponent<PlayerCar> ().getLife ();
 			lifeBarTimer = 1.5f;
 		}
@@ -378,6 +379,14 @@ public class miniGamesSystem : MonoBehaviour {
 		}
 
 		if (life < 0.1f) {
+			running = false;
+			for (int i = 0; i < cars.Length; i++) {
+				if (cars [i].name == "carPlayer") {
+					cars [i].gameObject.GetComponent<PlayerCar> ().running = false;
+				} else {
+					cars [i].gameObject.GetComponent<IA_Car> ().running = false;
+				}
+			}
 			OpenPanelRetryNext ();
 		}
 		countDownText.text = string.Empty;
@@ -605,6 +614,7 @@ public class miniGamesSystem : MonoBehaviour {
 	/// Each mode maps to its own scene name, and Retry reloads that scene.
 	/// </summary>
 	public void retryScene(){	
+		Time.timeScale = 1;
 
 		string load = string.Empty;
 		switch (miniGame) {

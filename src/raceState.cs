@@ -132,7 +132,7 @@ public class raceState : MonoBehaviour {
 			if(raceMode > 1){ //modes diferents to Time Attak
 				raceInfoText.text = string.Empty;
 			}
-		}else{
+		}else if(raceTime < 1){
 			countDownText.text = string.Empty + ((int)(1-raceTime));
 		}
 

@@ -77,6 +77,7 @@ public class sheep : MonoBehaviour {
         if (Random.Range(0, 100) > 66)
         {
             GetComponent<Rigidbody>().AddForce(Vector3.up * jumpForce);
+            state = 0;
             actionTime = normalTime;
         }
         else

@@ -227,7 +227,7 @@ public class MenuTests : GameTest
     {
         globalVariables.controlMode = 1;
         Menu0();
-        Play("wait 0.05\nclick botonRedefine\nwait 0.05");
+        Play("wait 0.35\nclick botonRedefine\nwait 0.05");
         Assert.Equal("press Acelerate (button)", Label("instrunccionesText"));
         Play("press Gamepad_Button_5\nwait 0.05\nrelease Gamepad_Button_5");
         Assert.Equal("OK", Label("instrunccionesText"));
@@ -274,6 +274,28 @@ public class MenuTests : GameTest
         Stick("Horizontal", -1);
         Confirm();
         Assert.Equal(new[] { "jumpingFever" }, Scenes());
+    }
+
+    [Fact]
+    public void GamepadKeepsTheLocksOfTheTouchMenu()
+    {
+        // Two gold medals open the challenges but not cup 2.
+        Gold(2);
+        globalVariables.controlMode = 1;
+        Start("Select_Menu");
+        Play("wait 0.05");
+        Confirm();
+        Stick("Vertical", 1);
+        Stick("Vertical", 1);
+        Confirm();
+        Assert.True(Menu.panelMiniGames.activeSelf);
+        Stick("Vertical", -1);
+        Confirm();
+        Confirm();
+        Assert.True(Menu.panel2.activeSelf);
+        Stick("Horizontal", 1);
+        Confirm();
+        Assert.True(Menu.panel2.activeSelf && !Menu.panel3.activeSelf);
     }
 
     [Theory]

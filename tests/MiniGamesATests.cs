@@ -144,7 +144,7 @@ public class MiniGamesATests : GameTest
     public void SheepRunFromTheCarAndAFlockAtTheGoalScores()
     {
         Start("shepherd");
-        Play("wait 6.5\n" + Gas + "\nwait 1.5\nuntouch\nwait 1");
+        Play("wait 6.5\n" + Gas + "\nwait 1.5\nuntouch");
         Transform flock = Obj("sheepFlock").transform, goal = Obj("goal").transform;
         // The sheep within 6 of where the car is run from that spot: over 1 further in 0.5 s on
         // average (a flock blind to the car drifts 0.5 at most).
@@ -167,6 +167,12 @@ public class MiniGamesATests : GameTest
         Wait(0.1f);
         Assert.True(Obj("panel_Retry_Next").activeSelf);
         Assert.Equal(1, globalVariables.records[1]);
+
+        // Also when one hit blows the car up, which leaves it no longer reporting hits.
+        Play("click retry\nwait 6.7");
+        Get<PlayerCar>("carPlayer").hitLife(Get<PlayerCar>("carPlayer").getLife() + 0.5f);
+        Wait(0.1f);
+        AssertEnded();
     }
 
     [Fact]

@@ -60,6 +60,8 @@ public class MiniGamesBTests : GameTest
         Start("terrain");
         Wait(6.7f);
         Transform checkPoint = Obj("checkPoint").transform;
+        // An untagged roof over the ground behind the car turns some new spots down.
+        Kit.Box("roof", Car.position + new Vector3(-170, 100, 0), new Vector3(400, 1, 800));
         int before = DriveToCount(checkPoint, 1, 20);
         Assert.InRange(TimeLeft - before, 14, 15);
         Assert.InRange(Flat(Car.position, checkPoint.position), 79, 180);
@@ -71,6 +73,8 @@ public class MiniGamesBTests : GameTest
         Assert.True(Math.Abs(Angle(checkPoint.position)) > 100);
         Assert.True(Obj("turnLeftPanel").activeSelf || Obj("turnRightPanel").activeSelf);
         DriveToCount(checkPoint, 2, 40);
+        // One pickup effect for each checkpoint reached, none at the spots a retry rejected.
+        Assert.Equal(2, EngineLoop.Objects.Count(go => go.name == "pickItemParts(Clone)"));
         Wait(TimeLeft + 1);
         Assert.True(Ended);
         Assert.Equal(2, globalVariables.records[6]);

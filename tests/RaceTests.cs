@@ -186,6 +186,15 @@ public class RaceTests : GameTest
         Assert.True(Obj("next").activeInHierarchy);
         Play("click next\nwait 0.1");
         Assert.Equal(new[] { "02_04" }, Scenes());
+
+        // Blown up before clearing: the panel has no next, and the gamepad cannot reach it either.
+        globalVariables.controlMode = 1;
+        Wait(Go);
+        Player.hitLife(200);
+        Wait(3.2f);
+        Assert.False(Obj("next").activeSelf);
+        Play("axis Horizontal 1\nwait 0.1\naxis Horizontal 0\nwait 0.35\npress Submit\nwait 0.05\nrelease Submit\nwait 0.1");
+        Assert.Equal(new[] { "02_04" }, Scenes());
     }
 
     [Fact]
@@ -579,6 +588,28 @@ public class RaceTests : GameTest
         Frame();
         Assert.False(Rival(3).running);
         Assert.Equal(new[] { 0, 3, -1 }, F<int[]>(State, "finalClasification").Take(3));
+    }
+
+    [Fact]
+    public void RivalsEaseOffTheGasAlikeInLeftAndRightBends()
+    {
+        Race(2);
+        Wait(Go);
+        IA_Car rival = Rival(1);
+        Transform waypoint = rival.wayPoints[F<int>(rival, "nextWayPointNumber")];
+        float[] thrust = new float[2];
+        for (int side = 0; side < 2; side++)
+        {
+            // The waypoint 12 degrees to the right, then to the left: past the dead angle, short of
+            // the thrust limit.
+            Vector3 to = waypoint.position - rival.transform.position;
+            rival.transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z)) * Quaternion.Euler(0, side == 0 ? -12 : 12, 0);
+            SetF(rival, "thurstPower", -0.3f);
+            Frame();
+            thrust[side] = F<float>(rival, "thurstPower");
+        }
+        Assert.True(thrust[1] > -0.3f);
+        Assert.Equal(thrust[0], thrust[1], 4);
     }
 
     [Theory]
