@@ -62,12 +62,12 @@ public class sheep : MonoBehaviour {
         RaycastHit hit;
 
         // A LayerMask of 4 is bit 2 only; inverting it casts against every layer except that one.
-        LayerMask katmaskWorld = 4;
-        katmaskWorld = ~katmaskWorld;
+        LayerMask layerMask = 4;
+        layerMask = ~layerMask;
 
         // Something within 3 units ahead: turn away along the hit normal, 5 units out with up to 3
         // units of random spread.
-        if (Physics.Raycast(transform.position, transform.forward, out hit, 3f, (int)katmaskWorld))
+        if (Physics.Raycast(transform.position, transform.forward, out hit, 3f, layerMask))
         {
             moveTo(transform.position + hit.normal * 5f + new Vector3(Random.Range(-3f,3f), 0f, Random.Range(-3f,3f)));
         }

@@ -45,12 +45,12 @@ public class triggerMachineGun : MonoBehaviour {
             }
 
         // The same mask as the sheep: everything except bit 2.
-        LayerMask katmaskWorld = 4;
-        katmaskWorld = ~katmaskWorld;
+        LayerMask layerMask = 4;
+        layerMask = ~layerMask;
 
         RaycastHit hit;
 
-        if (Physics.Raycast(transform.position + Vector3.up * 0.15f, transform.forward, out hit, 200, (int)katmaskWorld))
+        if (Physics.Raycast(transform.position + Vector3.up * 0.15f, transform.forward, out hit, 200, layerMask))
         {
             switch (hit.collider.name)
             {

@@ -165,7 +165,7 @@ public class tronIA : MonoBehaviour {
         if (findingTime > 0.0f)
         {
 
-            avoidCenter = avoidCenter / (float)avoidTargetCount;
+            avoidCenter = avoidCenter / avoidTargetCount;
             // The target is the averaged point nudged 2 units along the car's forward.
             targetPos = avoidCenter + transform.forward * 2.0f;
         }
