@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 30-33: rewarded videos, the reward scenes, the ad start-up and Unity Ads.</summary>
+/// <summary>Rewarded videos, the reward scenes, the ad start-up and Unity Ads.</summary>
 public class AdsTests : GameTest
 {
     static menuSelect Menu { get { return Get<menuSelect>("System"); } }
@@ -25,7 +25,7 @@ public class AdsTests : GameTest
     static int OpenChallenges() { return Menu.botonesMenuChallenges.Take(16).Count(b => b.GetComponent<Button>().interactable); }
 
     [Fact]
-    public void Job30_VideosUnlockACarAndAChallenge()
+    public void VideosUnlockACarAndAChallenge()
     {
         globalVariables.medals[1, 0, 0] = 3;
         globalVariables.medals[1, 0, 1] = 3;
@@ -45,7 +45,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void Job31_NitroSceneAndRewardScenes()
+    public void NitroSceneAndRewardScenes()
     {
         Start("Select_Menu");
         Play("wait 0.05\nmouse\nwait 0.05\nclick buttonVideoNitro");
@@ -65,7 +65,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void Job32_AdsStartOnceAndSurviveTheMenuReload()
+    public void AdsStartOnceAndSurviveTheMenuReload()
     {
         MobileAds.Initialized.Clear();
         Start("Logo");
@@ -78,7 +78,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void Job33_UnityAdsVideoGrantsOnlyWhenFinished()
+    public void UnityAdsVideoGrantsOnlyWhenFinished()
     {
         CarPage();
         Advertisement.NextResult = ShowResult.Skipped;

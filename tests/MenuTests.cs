@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1-9: the splash and the menu, played through the host's scenes.</summary>
+/// <summary>The splash and the menu, played through the host's scenes.</summary>
 public class MenuTests : GameTest
 {
     static readonly Color Green = new Color(0, 1, 0, 1), White = new Color(1, 1, 1, 1);
@@ -38,7 +38,7 @@ public class MenuTests : GameTest
     static void Confirm(string button = "Submit") { Play("press " + button + "\nwait 0.05\nrelease " + button + "\nwait 0.35"); }
 
     [Fact]
-    public void Job1_SplashSlidesThenLoadsTheMenu()
+    public void SplashSlidesThenLoadsTheMenu()
     {
         Start("Logo");
         Wait(1);
@@ -65,7 +65,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job2_SecondRunSeesWhatTheFirstSaved()
+    public void SecondRunSeesWhatTheFirstSaved()
     {
         Start("Logo");
         Wait(0.1f);
@@ -98,7 +98,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job3_TitleThenStartMenuWithGoldLocks()
+    public void TitleThenStartMenuWithGoldLocks()
     {
         Gold(2);
         globalVariables.nitro = 20;
@@ -118,7 +118,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job4_ModeCupAndTrack()
+    public void ModeCupAndTrack()
     {
         globalVariables.medals[1, 0, 0] = 3;
         globalVariables.medals[1, 0, 1] = 2;
@@ -148,7 +148,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job5_CarSelection()
+    public void CarSelection()
     {
         Gold(1);
         Menu0();
@@ -168,7 +168,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job6_Challenges()
+    public void Challenges()
     {
         Gold(2);
         globalVariables.videosForChallenges = 1;
@@ -191,7 +191,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job7_Options()
+    public void Options()
     {
         Menu0();
         Play("click options\nclick music\nclick shadows\nclick controlMode");
@@ -223,7 +223,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job8_GamepadRemapping()
+    public void GamepadRemapping()
     {
         globalVariables.controlMode = 1;
         Menu0();
@@ -250,7 +250,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job9_GamepadNavigation()
+    public void GamepadNavigation()
     {
         Gold(5);
         globalVariables.controlMode = 1;

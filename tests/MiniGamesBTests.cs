@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Mini-games 8 terrain (quest), 9 pacman, 11 crossyRoad, 12 rainbow, 13 tron, 14 terrain02 (cross
-/// country) played in the host's scenes, then the rules their jobs rest on.
+/// country) played in the host's scenes, then the rules they rest on.
 /// </summary>
 public class MiniGamesBTests : GameTest
 {

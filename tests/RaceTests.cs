@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Races (scenes 0c_0t): one test per job 10-15 and the scenery, played from the scene's start
+/// Races (scenes 0c_0t): one test per mode and per kind of play and the scenery, played from the scene's start
 /// with the player's touches, buttons and the host's commands; then rule tests.
 /// </summary>
 public class RaceTests : GameTest
