@@ -169,7 +169,7 @@ public class QuestGenerator : MonoBehaviour
         // Integer Random.Range, so the distance is a whole number from 80 to 179.
         float dist = Random.Range(80, 180);
         checkPoint.position = player.position;
-        checkPoint.Rotate(0f, (float)Random.Range(0, 360), 0f);
+        checkPoint.Rotate(0f, Random.Range(0, 360), 0f);
         checkPoint.position += checkPoint.forward * dist;
         RaycastHit hit;
         // Casts down from height 200 over 300 units, so ground between y 200 and -100 is found.

@@ -54,7 +54,7 @@ public class jmpingGenerator : MonoBehaviour {
 			pieceType=Random.Range(0,3);
 
 		}
-		GameObject newPiece = (GameObject)Instantiate (pieces [pieceType], genPoint.position, genPoint.rotation);
+		GameObject newPiece = Instantiate (pieces [pieceType], genPoint.position, genPoint.rotation);
 		newPiece.transform.SetParent (container);
 		newPiece.SetActive (true);
 

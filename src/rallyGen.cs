@@ -106,7 +106,7 @@ public class rallyGen : MonoBehaviour {
 			}
 		}
 	
-		GameObject level = Instantiate(pieces[seed],generationPoint.position, generationPoint.rotation) as GameObject;
+		GameObject level = Instantiate(pieces[seed],generationPoint.position, generationPoint.rotation);
 		level.SetActive(true);
 		level.transform.SetParent(container); // HIERARCHY ORGANIZATION
 		level.transform.Rotate(-90,0,0); // ground before than rotate generationPoint
@@ -176,11 +176,11 @@ public class rallyGen : MonoBehaviour {
 			pos +=generationPoint.right*(Random.Range(0,2)*6-3);
 			
 			if(Random.Range(0,100) > 50){
-				GameObject minaTM = Instantiate(mine,pos, transform.rotation) as GameObject;
+				GameObject minaTM = Instantiate(mine,pos, transform.rotation);
 				minaTM.transform.SetParent(level.transform);            // HIERARCHY ORGANIZATION
 				minaTM.transform.Rotate(90,0,0);   // ground before than rotate generationPoint
 			}else{
-				GameObject minaTM = Instantiate(stone,pos, transform.rotation) as GameObject;
+				GameObject minaTM = Instantiate(stone,pos, transform.rotation);
 				minaTM.transform.SetParent(level.transform);            // HIERARCHY ORGANIZATION
 				if(Random.Range(0,100) > 50){
 					minaTM.transform.localScale = new Vector3(0.5f,0.4f,0.5f);
@@ -196,7 +196,7 @@ public class rallyGen : MonoBehaviour {
 					brenchTime=3;
 					Vector3 pos = generationPoint.position+Vector3.up*0.31f;// ground position
 					pos += new Vector3(Random.Range(-3.5f,3.5f),0,Random.Range(-3.5f,3.5f));
-					GameObject bfTM = Instantiate(brench,pos, transform.rotation) as GameObject;
+					GameObject bfTM = Instantiate(brench,pos, transform.rotation);
 					bfTM.SetActive(true);
 					bfTM.transform.SetParent(level.transform);            // HIERARCHY ORGANIZATION
 					bfTM.transform.Rotate(0,Random.Range(0,360),0);   // ground before than rotate generationPoint
@@ -207,7 +207,7 @@ public class rallyGen : MonoBehaviour {
 	}
 
 	void generateStrait(){
-		GameObject level = Instantiate(pieces[0],generationPoint.position, generationPoint.rotation) as GameObject;
+		GameObject level = Instantiate(pieces[0],generationPoint.position, generationPoint.rotation);
 		level.SetActive(true);
 		level.transform.SetParent(container); // HIERARCHY ORGANIZATION
 		level.transform.Rotate(-90,0,0); // ground before than rotate generationPoint

@@ -133,7 +133,7 @@ public class trialsGenerator : MonoBehaviour {
         piezesCount++;
         countForItemSpawning--;
 
-        GameObject created = (GameObject)Instantiate(shape, genPoint, transform.rotation);
+        GameObject created = Instantiate(shape, genPoint, transform.rotation);
         created.transform.LookAt(created.transform.position + dir);
         created.SetActive(true);
         created.transform.SetParent(container);
@@ -158,7 +158,7 @@ public class trialsGenerator : MonoBehaviour {
             // step 10.
             stps = (Mathf.Sin(stps*Mathf.Deg2Rad))*8;
 
-            GameObject created2 = (GameObject)Instantiate(shape, genPoint, transform.rotation);
+            GameObject created2 = Instantiate(shape, genPoint, transform.rotation);
             created2.transform.LookAt(created.transform.position + dir);
             created2.SetActive(true);
             created2.transform.SetParent(container);
@@ -232,7 +232,7 @@ public class trialsGenerator : MonoBehaviour {
         {
         if (countForItemSpawning<0)
         {
-        GameObject created2 = (GameObject)Instantiate(item, genPoint + Vector3.up * 1.3f, transform.rotation);
+        GameObject created2 = Instantiate(item, genPoint + Vector3.up * 1.3f, transform.rotation);
         created2.SetActive(true);
         countForItemSpawning = Random.Range(40, 70);
         }
