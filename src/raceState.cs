@@ -310,11 +310,11 @@ public class raceState : MonoBehaviour {
 					countDownText.text = "FINISH";
 					if(raceMode == 1){//TimeAttack
 						countDownText.text += "\n" + timeInfoText.text;
-						int timeAttackRecord = (globalVariables.cupSelected-1)*4+(globalVariables.trackSelected-1);
+						int recordSlot = (globalVariables.cupSelected-1)*4+(globalVariables.trackSelected-1);
 						// A stored value below 1 means no record yet; otherwise a record is kept
 						// only when it is faster.
-						if(globalVariables.timeAttackRecords[timeAttackRecord] < 1 || globalVariables.timeAttackRecords[timeAttackRecord] > (int)(raceTime*100)){
-							globalVariables.timeAttackRecords[timeAttackRecord] = (int)(raceTime*100);
+						if(globalVariables.timeAttackRecords[recordSlot] < 1 || globalVariables.timeAttackRecords[recordSlot] > (int)(raceTime*100)){
+							globalVariables.timeAttackRecords[recordSlot] = (int)(raceTime*100);
 						}
 					}
 					if(cars[car].gameObject.GetComponent<PlayerCar>().running){
