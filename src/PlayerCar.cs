@@ -1769,13 +1769,13 @@ public class PlayerCar : MonoBehaviour {
 		case 6:
 			// The shield and the machine gun are parented to the car so they move with it. The
 			// shield also blocks mine and bullet damage for 9 seconds.
-			GameObject st = (GameObject)Instantiate(shield, transform.position, transform.rotation);
+			GameObject st = Instantiate(shield, transform.position, transform.rotation);
 			st.transform.parent = transform;
 			shieldTime = 9f;
 			break;
 			
 		case 7:
-			GameObject smg = (GameObject)Instantiate(machineGun, transform.position, transform.rotation);
+			GameObject smg = Instantiate(machineGun, transform.position, transform.rotation);
 			smg.transform.position += transform.up*0.4f + transform.forward*1f;
 			smg.transform.parent = transform;
 			break;
