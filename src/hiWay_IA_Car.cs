@@ -100,7 +100,7 @@ public class hiWay_IA_Car : MonoBehaviour
 	
 		// The Destroy calls here take effect at the end of the frame, so the rest of this method
 		// still runs for this frame.
-		if (!(bool)hiWayPoints [nextWayPointNumber].gameObject||hiWayPoints[nextWayPointNumber].gameObject==null) {
+		if (!hiWayPoints [nextWayPointNumber].gameObject||hiWayPoints[nextWayPointNumber].gameObject==null) {
 		
 			Destroy(this.gameObject);
 		
