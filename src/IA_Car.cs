@@ -231,7 +231,7 @@ public class IA_Car : MonoBehaviour {
 		float wheelLine = 0.3f;
 		float difSa_R = wheelR - wheelLine;
 		turningWheelOnGround = false;
-		bool avoidPatinggRale = false;
+		bool drifting = false;
 		bool tireSmoking = false;
 		bool playAudio2 = false;
 		// The difference between the unit velocity and the facing direction measures sideslip;
@@ -239,7 +239,7 @@ public class IA_Car : MonoBehaviour {
 		Vector3 driftingDif = _velocity.normalized;
 		driftingDif -= transform.forward;
 		if (driftingDif.magnitude > 0.33f) {
-			avoidPatinggRale = true;
+			drifting = true;
 			tireSmoking = true;
 		}
 		float surfaceMounting = 0f;
@@ -276,7 +276,7 @@ public class IA_Car : MonoBehaviour {
 
 			wheelFR_wPos = wheelFR.transform.position;
 			turningWheelOnGround = true;
-			if (avoidPatinggRale || offTrack) {
+			if (drifting || offTrack) {
 				particFR.transform.position = hit.point;
 				particFR_em.enabled = true;
 			} else {
@@ -316,7 +316,7 @@ public class IA_Car : MonoBehaviour {
 			}
 			wheelFL_wPos = wheelFL.transform.position;
 			turningWheelOnGround = true;
-			if (avoidPatinggRale || offTrack) {
+			if (drifting || offTrack) {
 				particFL.transform.position = hit.point;
 				particFL_em.enabled = true;
 			} else {
@@ -354,7 +354,7 @@ public class IA_Car : MonoBehaviour {
 			}
 
 			wheelBR_wPos = wheelBR.transform.position;
-			if (avoidPatinggRale || offTrack) {
+			if (drifting || offTrack) {
 				particBR.transform.position = hit.point;
 				particBR_em.enabled = true;
 			} else {
@@ -398,7 +398,7 @@ public class IA_Car : MonoBehaviour {
 				_velocity.y *= 0.93f;
 			}
 			wheelBL_wPos = wheelBL.transform.position;
-			if (avoidPatinggRale || offTrack) {
+			if (drifting || offTrack) {
 				particBL.transform.position = hit.point;
 				particBL_em.enabled = true;
 			} else {
