@@ -176,9 +176,9 @@ public class menuSelect : MonoBehaviour {
 
 		// Start-menu buttons 1, 2, 3 and 5 unlock at more than 0, 6, 1 and 2 gold medals
 		// respectively. lockedText[0..3] follow the same order.
-		int i2 = getNumberOfGoldMedals ();
+		int goldMedals = getNumberOfGoldMedals ();
 
-		if (i2 > 0) {
+		if (goldMedals > 0) {
 			botonesMenuStart[1].gameObject.GetComponent<Button>().interactable = true;
 			lockedText[0].SetActive(false);
 		} else {
@@ -186,7 +186,7 @@ public class menuSelect : MonoBehaviour {
 			lockedText[0].SetActive(true);
 		}
 
-		if (i2 > 6) {
+		if (goldMedals > 6) {
 			botonesMenuStart[2].gameObject.GetComponent<Button>().interactable = true;
 			lockedText[1].SetActive(false);
 		} else {
@@ -194,7 +194,7 @@ public class menuSelect : MonoBehaviour {
 			lockedText[1].SetActive(true);
 		}
 
-		if (i2 > 1) {
+		if (goldMedals > 1) {
 			botonesMenuStart[3].gameObject.GetComponent<Button>().interactable = true;
 			lockedText[2].SetActive(false);
 		} else {
@@ -203,7 +203,7 @@ public class menuSelect : MonoBehaviour {
 		}
 
 
-		if (i2 > 2) {
+		if (goldMedals > 2) {
 			botonesMenuStart[5].gameObject.GetComponent<Button>().interactable = true;
 			lockedText[3].SetActive(false);
 		} else {
