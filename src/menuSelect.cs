@@ -779,8 +779,7 @@ public class menuSelect : MonoBehaviour {
 	/// apply.
 	/// </summary>
 	void changeCarToLastAvaliable() {
-		int numOfCars1 = 2 + getNumberOfGoldMedals();
-		int numOfCars = numOfCars1 + globalVariables.videosForCars;
+		int numOfCars = 2 + getNumberOfGoldMedals() + globalVariables.videosForCars;
 		globalVariables.carSelected = numOfCars;
 		for (int i = 0; i < carroceriasSelect.childCount; i++) {
 			carroceriasSelect.GetChild(i).gameObject.SetActive(false);
