@@ -1665,7 +1665,7 @@ public class menuSelect : MonoBehaviour {
 		
 		string result = string.Empty;
 				
-		float timeFloat = (float)timeInt;
+		float timeFloat = timeInt;
 		timeFloat = timeFloat*0.01f;
 		
 		int minutes = (int)(timeFloat / 60);
