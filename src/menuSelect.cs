@@ -110,7 +110,7 @@ public class menuSelect : MonoBehaviour {
 			globalVariables.exitingFromTrack = false;
 
 			startTouched = true;
-			//menucọmún
+			//menu común
 			menuStartActive = false;
 			menuSelectCupActive = false;
 			menuSelectTrackActive = true;
@@ -481,13 +481,13 @@ public class menuSelect : MonoBehaviour {
 
 		// Unlocked cars are 2 + gold medals + cars earned by video, capped at the last child
 		// index. A selected car beyond that is swapped for the last unlocked one on leaving.
-		int dos = 2 + getNumberOfGoldMedals();
-		dos += globalVariables.videosForCars;
+		int numOfCars = 2 + getNumberOfGoldMedals();
+		numOfCars += globalVariables.videosForCars;
 
-		if (dos > carroceriasSelect.childCount-1) {
-			dos = carroceriasSelect.childCount-1;
+		if (numOfCars > carroceriasSelect.childCount-1) {
+			numOfCars = carroceriasSelect.childCount-1;
 		}
-		if (globalVariables.carSelected > dos) {
+		if (globalVariables.carSelected > numOfCars) {
 			changeCarToLastAvaliable();
 		}
 
